@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class BounceBullet : Bullet
+{
+    [SerializeField]
+    int bounceCount;
+
+    protected override void FixedUpdate()
+    {
+    }
+
+    private void LateUpdate()
+    {
+        Vector3 vel = body.velocity;
+
+        vel = vel.normalized * speed;
+
+        body.velocity = vel;
+    }
+
+    protected override void OnCollisionEnter(Collision collision)
+    {
+        bounceCount--;
+        if (bounceCount <= 0)
+            Destroy(gameObject);
+        else
+        {
+            if (collision.rigidbody)
+            {
+                Rigidbody body = collision.rigidbody;
+
+                CharacterPart part = body.GetComponent<CharacterPart>();
+                BombCrate bCrate = body.GetComponent<BombCrate>();
+                if (part != null)
+                {
+                    int strengh = 15;
+                    Vector3 knockBacker = strengh * transform.forward * 100;
+
+                    // call body take damge
+                    part.TakeDamage(damage, shooter, knockBacker);
+                    // destroy bullet
+                    Destroy(gameObject);
+                }
+                else if (bCrate != null)
+                {
+                    bCrate.Blow(shooter);
+                }
+
+            }
+        }
+    }
+}
