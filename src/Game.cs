@@ -18,7 +18,7 @@ public class Game : MonoBehaviour
     [Header("Prefabs")]
     public CharacterInformation playerPrefab;
     public Map[] mapPrefabs;
-    public Weapon[] weaponPool;
+    public List<Weapon> weaponPool;
     [Header("References")]
     [SerializeField]
     private GameSession gameSession;
@@ -115,7 +115,7 @@ public class Game : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.O))
         {
-            this.SpawnWeapon(UnityEngine.Random.Range(0, this.weaponPool.Length), playerController.info, Vector3.zero, true);
+            this.SpawnWeapon(UnityEngine.Random.Range(0, this.weaponPool.Count), playerController.info, Vector3.zero, true);
         }
     }
 
@@ -466,7 +466,7 @@ public class Game : MonoBehaviour
                 previousSpawn.Clear();
                 foreach (Transform spawn in this.weaponSpawns)
                 {
-                    Weapon weapon = SpawnWeapon(UnityEngine.Random.Range(0, this.weaponPool.Length), null, spawn.position, false);
+                    Weapon weapon = SpawnWeapon(UnityEngine.Random.Range(0, this.weaponPool.Count), null, spawn.position, false);
                     this.weaponCreated.Add(weapon);
                     previousSpawn.Add(weapon);
                 }

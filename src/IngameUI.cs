@@ -431,6 +431,7 @@ public class IngameUI : GameUI
 		}
 		else
 		{
+			lbPowerUpCount[0].transform.parent.gameObject.SetActive(value: true);
 			lbPowerUpCount[0].text = PersistenData.HealPowerUps + string.Empty;
 		}
 		if (PersistenData.ImmoPowerUps == 0)
@@ -439,6 +440,7 @@ public class IngameUI : GameUI
 		}
 		else
 		{
+			lbPowerUpCount[1].transform.parent.gameObject.SetActive(value: true);
 			lbPowerUpCount[1].text = PersistenData.ImmoPowerUps + string.Empty;
 		}
 		if (PersistenData.FreezePowerUps == 0)
@@ -447,6 +449,7 @@ public class IngameUI : GameUI
 		}
 		else
 		{
+			lbPowerUpCount[2].transform.parent.gameObject.SetActive(value: true);
 			lbPowerUpCount[2].text = PersistenData.FreezePowerUps + string.Empty;
 		}
 		gridPowerUps.Reposition();

@@ -54,11 +54,11 @@ public class ShopCoinUI : GameUI
 
 	/// <summary>
 	/// The step is a fifteenth of the gap, so the count takes about 15 frames. Example: shown 100,
-	/// new 400 gives steps of 20. A gap under 15 gives a step of 0 and the count stays where it is.
+	/// new 400 gives steps of 20. A gap under 15 steps by 1 coin.
 	/// </summary>
 	private void OnChangeCoin(int coin)
 	{
-		currentAdd = (coin - currentCoinShow) / 15;
+		currentAdd = (coin > currentCoinShow) ? Mathf.Max(1, (coin - currentCoinShow) / 15) : Mathf.Min(-1, (coin - currentCoinShow) / 15);
 	}
 
 	private void ShowCoin()

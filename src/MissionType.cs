@@ -1,0 +1,10 @@
+public enum MissionType
+{
+	Kill,
+	PickUpWeapon,
+	DealDamage,
+	Headshot,
+	Run,
+	Shoot,
+	ClearWave
+}

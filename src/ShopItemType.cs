@@ -1,0 +1,7 @@
+public enum ShopItemType
+{
+    Player,
+    Weapon,
+    PowerUp,
+    SpecialBundle
+}

@@ -1,0 +1,16 @@
+// Stand-in for Unity's AndroidJavaClass, through which the game calls its Android ad bridge: prints the call.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AndroidJavaClass
+    {
+        readonly string className;
+
+        public AndroidJavaClass(string className) => this.className = className;
+
+        public void CallStatic(string methodName, params object[] args) =>
+            Console.Out.WriteLine("Android " + className + "." + methodName + "(" + string.Join(", ", (args ?? Array.Empty<object>()).Select(a => a?.ToString() ?? "null")) + ")");
+    }
+}

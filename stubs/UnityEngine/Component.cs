@@ -1,0 +1,30 @@
+// Stand-in for Unity's Component.
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject owner;
+
+        public GameObject gameObject => owner;
+        public Transform transform => owner.transform;
+
+        public string tag
+        {
+            get => owner.tag;
+            set => owner.tag = value;
+        }
+
+        internal override string GetName() => owner.name;
+        internal override void SetName(string value) => owner.name = value;
+
+        public bool CompareTag(string tag) => owner.CompareTag(tag);
+
+        public T GetComponent<T>() => owner.GetComponent<T>();
+        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
+        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
+
+        public void SendMessage(string methodName) => owner.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Unity's ParticleSystem: state only, no particles.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        internal bool playing;
+
+        public Color startColor { get; set; } = Color.white;
+        public bool useAutoRandomSeed { get; set; } = true;
+
+        public void Play() => playing = true;
+
+        public void Stop() => playing = false;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's ConfigurableJointMotion.
+namespace UnityEngine
+{
+    public enum ConfigurableJointMotion
+    {
+        Locked,
+        Limited,
+        Free,
+    }
+}

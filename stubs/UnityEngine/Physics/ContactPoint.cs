@@ -1,0 +1,15 @@
+// Stand-in for Unity's ContactPoint.
+namespace UnityEngine
+{
+    public struct ContactPoint
+    {
+        internal ContactPoint(Vector3 point, Vector3 normal)
+        {
+            this.point = point;
+            this.normal = normal;
+        }
+
+        public Vector3 point { get; }
+        public Vector3 normal { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's JointProjectionMode (kept, not acted on).
+namespace UnityEngine
+{
+    public enum JointProjectionMode
+    {
+        None,
+        PositionAndRotation,
+    }
+}
