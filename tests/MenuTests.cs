@@ -44,16 +44,17 @@ public class MenuTests
             for (int i = 0; i < 3; i++)
             {
                 PlayerPrefs.SetInt("Mission" + i + "Type", new[] { (int)MissionType.Kill, (int)MissionType.ClearWave, (int)MissionType.Shoot }[i]);
-                PlayerPrefs.SetFloat("Mission" + i + "Amount", 3);
+                PlayerPrefs.SetFloat("Mission" + i + "Amount", 2 + i);
                 PlayerPrefs.SetInt("Mission" + i + "Reward", 100);
             }
         });
-        Assert.Contains("Mission1/Button/Progress: 0/3", Play.Do("click DailyMissions ShowPanel", "ui"));
+        Assert.Contains("Mission1/Button/Progress: 0/2", Play.Do("click DailyMissions ShowPanel", "ui"));
         Play.Fight();
         Play.Do("key H", "wait 3", "click Game PauseGame", "click Ingame ToMenu");
         string screen = Play.Do("click DailyMissions ShowPanel", "ui");
         Assert.Contains("Mission1/Button/Progress: 领取", screen);
         Assert.Contains("Mission2/Button/Progress: 1/3", screen);
+        Assert.Equal(2, Play.Find<DailyMissionController>().todayMissions[0].CurrentProgress);
         int coins = PersistenData.Coin;
         Play.Do("click Mission1 CollectPrize", "click Mission1 CollectPrize");
         Assert.Equal(coins + 100, PersistenData.Coin);
