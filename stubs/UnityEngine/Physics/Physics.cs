@@ -8,8 +8,8 @@ namespace UnityEngine
     public static class Physics
     {
         const float Skin = 0.02f;
-        const float LimbSpring = 400f;
-        const float LimbDamper = 40f;
+        const float LimbSpring = 900f;
+        const float LimbDamper = 60f;
         const float LimbSlack = 0.05f;
         const float Friction = 0.6f;
         const float GroundSpinKeep = 0.9f;
@@ -28,8 +28,10 @@ namespace UnityEngine
             public int root;
             public int depth;
             public Vector3 start;   // position at the start of the step
-            public float treeMass;  // roots: the mass of the root and its limbs
+            public float treeMass;  // the mass of this body and the limbs below it
             public bool held;       // kept in place by a locked ConfigurableJoint
+            public bool lone;       // a root with no limbs: a bullet, a weapon, a crate
+            public float firstHit;  // lone bodies: when in the step it first reached another body
             public Vector3 push;    // roots: how far static geometry moved it this step
         }
 
@@ -49,6 +51,7 @@ namespace UnityEngine
             public Rigidbody bodyA, bodyB;
             public int shapeA, shapeB;
             public Vector3 point, normal, velocityA, velocityB;   // normal points toward a
+            public float time;      // when in the step they met, 0 to 1
             public bool stay;
         }
 
@@ -167,7 +170,7 @@ namespace UnityEngine
             bodyIndex.Clear();
             for (int i = 0; i < bodyCount; i++)
             {
-                bodies[i] = new Body { rb = found[i], parent = -1, root = i, start = found[i].transform.position };
+                bodies[i] = new Body { rb = found[i], parent = -1, root = i, start = found[i].transform.position, lone = true };
                 bodyIndex[found[i]] = i;
             }
             for (int i = 0; i < bodyCount; i++)
@@ -184,15 +187,18 @@ namespace UnityEngine
             }
             for (int i = 0; i < bodyCount; i++)
             {
+                float mass = bodies[i].rb.isKinematic ? 0f : Math.Max(bodies[i].rb.mass, 0f);
+                bodies[i].treeMass += mass;
                 int r = i, depth = 0;
                 while (bodies[r].parent >= 0 && depth <= bodyCount)
                 {
                     r = bodies[r].parent;
+                    bodies[r].treeMass += mass;
                     depth++;
                 }
                 bodies[i].root = r;
                 bodies[i].depth = depth;
-                if (!bodies[i].rb.isKinematic) bodies[r].treeMass += Math.Max(bodies[i].rb.mass, 0f);
+                if (depth > 0) bodies[r].lone = false;
             }
         }
 
@@ -222,7 +228,8 @@ namespace UnityEngine
 
         // A limb moves by its own velocity (its parents carry it too) and a stiff damped spring,
         // solved implicitly, pulls it back to its rest pose under its parent. It cannot stray
-        // further than its rest offset plus a little; what it would move beyond that goes to its root.
+        // further than its rest offset plus a little. At that limit it follows its parent, and
+        // the push of its own motion goes to the parent, which shares it with the limbs below it.
         static void MoveLimb(int i, float dt)
         {
             Rigidbody rb = bodies[i].rb;
@@ -267,9 +274,10 @@ namespace UnityEngine
                 if (outward > 0f)
                 {
                     u -= n * outward;
-                    ref Body root = ref bodies[bodies[i].root];
-                    if (!root.rb.isKinematic && root.treeMass > 0f)
-                        root.rb.velocity += n * (outward * Math.Max(rb.mass, 0f) / root.treeMass);
+                    float own = Math.Min(outward, Math.Max(0f, Vector3.Dot(v, n)));
+                    float parentMass = bodies[bodies[i].parent].treeMass;
+                    if (own > 0f && !p.isKinematic && parentMass > 0f)
+                        p.velocity += n * (own * bodies[i].treeMass / parentMass);
                 }
             }
             t.position = pos;
@@ -372,7 +380,7 @@ namespace UnityEngine
                     contact.velocityA = contact.bodyA != null ? contact.bodyA.velocity : Vector3.zero;
                     contact.velocityB = contact.bodyB != null ? contact.bodyB.velocity : Vector3.zero;
                     contact.point = (Vector3.Max(sweptMin, b.min) + Vector3.Min(sweptMax, b.max)) * 0.5f;
-                    Separation(startMin, startMax, a.min, a.max, b.min, b.max, out int axis, out float side);
+                    contact.time = Separation(startMin, startMax, a.min, a.max, b.min, b.max, out int axis, out float side);
                     Vector3 normal = Vector3.zero;
                     normal[axis] = side;
                     contact.normal = normal;
@@ -380,11 +388,37 @@ namespace UnityEngine
                     touching.Add(contact);
                 }
             }
+            KeepFirstHits();
+        }
+
+        // A lone body that newly reaches several bodies in one step reaches only the first: it
+        // would have bounced off that one, so a bullet or grenade hits one limb, not all it crossed.
+        static void KeepFirstHits()
+        {
+            for (int i = 0; i < bodyCount; i++) bodies[i].firstHit = float.PositiveInfinity;
+            foreach (Contact c in touching)
+            {
+                if (c.stay || c.bodyA == null || c.bodyB == null) continue;
+                ref Body a = ref bodies[shapes[c.shapeA].body];
+                ref Body b = ref bodies[shapes[c.shapeB].body];
+                if (a.lone) a.firstHit = Math.Min(a.firstHit, c.time);
+                if (b.lone) b.firstHit = Math.Min(b.firstHit, c.time);
+            }
+            touching.RemoveAll(c =>
+            {
+                if (c.stay || c.bodyA == null || c.bodyB == null) return false;
+                ref Body a = ref bodies[shapes[c.shapeA].body];
+                ref Body b = ref bodies[shapes[c.shapeB].body];
+                if ((!a.lone || c.time <= a.firstHit + 1e-4f) && (!b.lone || c.time <= b.firstHit + 1e-4f)) return false;
+                current.Remove(new Pair(c.a, c.b));
+                return true;
+            });
         }
 
         // The axis and side (+1 or -1) along which box a, which moved from start to now, meets
         // box b: where a came in from, if it started clear of b; else the axis of least overlap.
-        static void Separation(Vector3 startMin, Vector3 startMax, Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax,
+        // Returns when in the move they met (0 when a started touching b).
+        static float Separation(Vector3 startMin, Vector3 startMax, Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax,
             out int axis, out float side)
         {
             axis = -1;
@@ -415,7 +449,7 @@ namespace UnityEngine
                     side = s;
                 }
             }
-            if (axis >= 0) return;
+            if (axis >= 0) return latest;
             float least = float.PositiveInfinity;
             for (int k = 0; k < 3; k++)
             {
@@ -428,13 +462,15 @@ namespace UnityEngine
                     side = up <= down ? 1f : -1f;
                 }
             }
+            return 0f;
         }
 
         static float Bounciness(Collider a, Collider b) =>
             ((a.material != null ? a.material.bounciness : 0f) + (b.material != null ? b.material.bounciness : 0f)) * 0.5f;
 
         // A free root body whose collider (its limbs' included) is in static geometry moves out
-        // and loses its velocity into it (or bounces back by the colliders' bounciness), with friction.
+        // and loses its velocity into it (or bounces back by the colliders' bounciness). Ground
+        // (an upward push) also brakes its sliding and spinning; walls and ceilings do not.
         static void PushOutOfStatic()
         {
             foreach (Contact c in touching)
@@ -460,13 +496,17 @@ namespace UnityEngine
                 {
                     float bounce = Bounciness(c.a, c.b);
                     float after = bounce > 0f && Math.Abs(into) > BounceThreshold ? -into * bounce : 0f;
-                    float impulse = Math.Abs(after - into);
-                    v[axis] = 0f;
-                    float slide = v.magnitude;
-                    if (slide > 0f) v *= Math.Max(0f, slide - Friction * impulse) / slide;
                     v[axis] = after;
+                    if (axis == 1 && side > 0f)
+                    {
+                        float impulse = Math.Abs(after - into);
+                        v.y = 0f;
+                        float slide = v.magnitude;
+                        if (slide > 0f) v *= Math.Max(0f, slide - Friction * impulse) / slide;
+                        v.y = after;
+                        root.rb.angularVelocity *= GroundSpinKeep;
+                    }
                     root.rb.velocity = v;
-                    root.rb.angularVelocity *= GroundSpinKeep;
                 }
                 if (d.body != d.root)
                 {
