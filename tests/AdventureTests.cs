@@ -74,7 +74,9 @@ public class AdventureTests
         Play.Do("click Adventure ShowAdventurePanel");
         Play.Fight("click Level1-1 ClickItem");
         Play.Do("stick 1 1");
-        Assert.True(Play.Until(() => !Play.Player.isAlive, 30), "the player jumps off the map into a kill zone");
+        Assert.True(Play.Until(() => !Play.Player.isAlive, 30));
+        Vector3 fall = Play.Player.mainRig.position;
+        Assert.True(fall.z < -12 || fall.y < -5, "the player jumps off the map into a kill zone");
         Play.Do("stick 0 0", "wait 1");
         string screen = Play.Do("click Continue ClickCancel", "wait 3", "ui");
         Assert.Contains("Adventure/Result: You lose!", screen);
