@@ -57,6 +57,7 @@ public class PhysicsTests
         Assert.Null(weapon.owner);
         Play.Do("stick -1 0");
         Assert.True(Play.Until(() => weapon.owner == Play.Player, 5));
+        Play.Do("stick 0 0");
         Assert.True(left != null);
         Assert.True(Play.Until(() => left == null, 18), "the next drop clears what nobody picked up");
         Assert.Equal(Play.Player, weapon.owner);
