@@ -9,7 +9,6 @@ public class UIWidget : MonoBehaviour
 
     public float alpha
     {
-        get { return color.a; }
         set { Color c = color; c.a = value; color = c; }
     }
 }

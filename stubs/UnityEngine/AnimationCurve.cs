@@ -9,8 +9,8 @@ namespace UnityEngine
             this.value = value;
         }
 
-        public float time { get; set; }
-        public float value { get; set; }
+        public float time { get; }
+        public float value { get; }
     }
 
     public class AnimationCurve

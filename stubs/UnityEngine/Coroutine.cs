@@ -3,13 +3,8 @@ using System.Collections;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
+    public sealed class Coroutine
     {
-    }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal bool done;
         internal int lastFrame;
@@ -25,7 +20,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -39,7 +34,7 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) => seconds = time;
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 }

@@ -391,11 +391,6 @@ namespace UnityEngine
                 rootTransform.localPosition = position;
                 rootTransform.localRotation = rotation;
             }
-            else if (parent == null)
-            {
-                rootTransform.localPosition = sourceRoot.transformComponent.position;
-                rootTransform.localRotation = sourceRoot.transformComponent.rotation;
-            }
             if (parent != null)
             {
                 rootTransform.parentTransform = parent;
@@ -652,7 +647,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, routine = routine };
+            var c = new Coroutine { routine = routine };
             if (owner.running.Count > 16) owner.running.RemoveAll(r => r.done);
             owner.running.Add(c);
             coroutines.Add(c);

@@ -11,10 +11,6 @@ namespace UnityEngine
         internal bool activeInHierarchyFlag = true;
         string objectName;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             objectName = name;

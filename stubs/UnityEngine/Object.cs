@@ -32,15 +32,12 @@ namespace UnityEngine
 
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().Name + ")";
 
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
         public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, default, default);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Engine.Clone(original, null, true, position, rotation);

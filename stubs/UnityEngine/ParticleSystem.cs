@@ -3,13 +3,15 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        internal bool playing;
-
         public Color startColor { get; set; } = Color.white;
         public bool useAutoRandomSeed { get; set; } = true;
 
-        public void Play() => playing = true;
+        public void Play()
+        {
+        }
 
-        public void Stop() => playing = false;
+        public void Stop()
+        {
+        }
     }
 }

@@ -78,21 +78,13 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
 
-        public static int GetInt(string key, int defaultValue = 0) =>
+        public static int GetInt(string key, int defaultValue) =>
             TryGet(key, 'i', out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int r) ? r : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) =>
+        public static float GetFloat(string key, float defaultValue) =>
             TryGet(key, 'f', out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float r) ? r : defaultValue;
 
-        public static string GetString(string key, string defaultValue = "") => TryGet(key, 's', out string v) ? v : defaultValue;
-
-        public static bool HasKey(string key) => Entries.ContainsKey(key);
-
-        public static void DeleteAll()
-        {
-            Entries.Clear();
-            Save();
-        }
+        public static string GetString(string key, string defaultValue) => TryGet(key, 's', out string v) ? v : defaultValue;
 
         internal static void DropCache()
         {

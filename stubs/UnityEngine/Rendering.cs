@@ -6,7 +6,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-        public Material sharedMaterial { get; set; }
+        public Material sharedMaterial { get; }
     }
 
     public class LineRenderer : Renderer
@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public int positionCount
         {
-            get => positions.Length;
             set => System.Array.Resize(ref positions, value < 0 ? 0 : value);
         }
 

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public Vector3 localScale
         {
-            get => localScl;
             set => localScl = value;
         }
 
@@ -43,7 +42,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles
         {
-            get => rotation.eulerAngles;
             set => rotation = Quaternion.Euler(value);
         }
 
@@ -56,7 +54,7 @@ namespace UnityEngine
         public Transform parent
         {
             get => parentTransform;
-            set => SetParent(value, true);
+            set => SetParent(value);
         }
 
         public int childCount => children.Count;
@@ -72,9 +70,7 @@ namespace UnityEngine
             return null;
         }
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
-        public void SetParent(Transform parent, bool worldPositionStays)
+        public void SetParent(Transform parent)
         {
             if (parent == parentTransform) return;
             for (Transform t = parent; t != null; t = t.parentTransform)
@@ -87,13 +83,10 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = parent;
             parent?.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-                localScl = new Vector3(Divide(scale.x, ps.x), Divide(scale.y, ps.y), Divide(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
+            localScl = new Vector3(Divide(scale.x, ps.x), Divide(scale.y, ps.y), Divide(scale.z, ps.z));
             Engine.UpdateActivity(owner);
         }
 

@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum ConfigurableJointMotion
     {
         Locked,
-        Limited,
         Free,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics: gravity, the queries, and a plain fixed step (gaps.md section 2).
+// Stand-in for Unity's Physics: gravity, the queries, and a plain fixed step.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -68,7 +68,6 @@ namespace UnityEngine
             public bool Equals(Pair o) =>
                 ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b) || ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a);
 
-            public override bool Equals(object obj) => obj is Pair p && Equals(p);
             public override int GetHashCode() => RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
         }
 
@@ -89,7 +88,7 @@ namespace UnityEngine
         }
 
         // Hits the nearest collider box in front of the ray; boxes the ray starts inside are skipped, as in Unity.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
             float best = maxDistance;

@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 position
         {
             get => transform.position;
-            set => transform.position = value;
         }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
@@ -40,7 +39,7 @@ namespace UnityEngine
 
         // Pushes away from the centre (moved down by upwardsModifier), fading to nothing at the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius,
-            float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+            float upwardsModifier, ForceMode mode)
         {
             Vector3 p = position;
             float distance = Vector3.Distance(p, explosionPosition);
