@@ -36,7 +36,6 @@ public static class Nodes
     public static UISprite Sprite(Transform parent, string name, float x = 0, float y = 0)
     {
         UISprite sprite = Node(name, parent, new Vector3(x, y, 0)).AddComponent<UISprite>();
-        sprite.fillAmount = 1;
         return sprite;
     }
 

@@ -355,7 +355,7 @@ public class Prefabs
         GameObject go = Node("SelectWeaponItem", holder);
         go.layer = UiLayer;
         SelectWeaponPrefab entry = go.AddComponent<SelectWeaponPrefab>();
-        go.AddComponent<UISprite>().fillAmount = 1;
+        go.AddComponent<UISprite>();
         entry.sprIcon = Sprite(go.transform, "Icon", -60, 0);
         entry.lbName = Label(go.transform, "Name", "", 0, 10);
         entry.lbLevel = Label(Node("LevelGroup", go.transform, new Vector3(0, -15, 0)).transform, "Level");
@@ -368,7 +368,7 @@ public class Prefabs
         GameObject go = Node("ShopItem", holder);
         go.layer = UiLayer;
         ShopItemPrefab entry = go.AddComponent<ShopItemPrefab>();
-        go.AddComponent<UISprite>().fillAmount = 1;
+        go.AddComponent<UISprite>();
         entry.sprIcon = Sprite(go.transform, "Icon");
         entry.lbName = Label(go.transform, "Name", "", 0, -30);
         entry.usingObject = Label(go.transform, "Using", "(equipped)", 0, 30).gameObject;

@@ -364,7 +364,7 @@ public static class SceneBuilder
             GameObject controls = Node("Controller", inPlay.transform);
             controller = controls.AddComponent<Controller>();
             GameObject joystick = Node("Joystick", controls.transform, new Vector3(-400, -250, 0));
-            joystick.AddComponent<UISprite>().fillAmount = 1;
+            joystick.AddComponent<UISprite>();
             controller.moveJoystick = joystick.AddComponent<GameJoystick>();
             game.joystickObject = joystick;
             UISprite attack = Sprite(controls.transform, "ButtonAttack", 400, -250);
@@ -441,7 +441,7 @@ public static class SceneBuilder
             backpack.backPackGroup = group;
             Button(group.transform, "ButtonBackpack", "Backpack");
             GameObject items = Node("Items", group.transform, new Vector3(0, 80, 0));
-            items.AddComponent<UISprite>().fillAmount = 1;
+            items.AddComponent<UISprite>();
             backpack.backpackTweener = Fade(items, 0, 1);
             backpack.backpackGrid = items.AddComponent<UIGrid>();
             backpack.backpackGrid.cellHeight = 60;
@@ -535,7 +535,7 @@ public static class SceneBuilder
             for (int i = 0; i < 3; i++)
             {
                 GameObject pack = Node("CoinPack" + (i + 1), packs.transform, new Vector3(-200 + i * 200, 0, 0));
-                pack.AddComponent<UISprite>().fillAmount = 1;
+                pack.AddComponent<UISprite>();
                 ShopCoinPrefab item = pack.AddComponent<ShopCoinPrefab>();
                 item.lbAmount = Label(pack.transform, "Amount", "", 0, 10);
                 item.lbPrice = Label(pack.transform, "Price", "", 0, -15);
@@ -607,7 +607,6 @@ public static class SceneBuilder
                 GameObject day = Node("Day" + (i + 1), window.transform, new Vector3(-450 + i * 150, 0, 0));
                 DailyRewardPrefab item = day.AddComponent<DailyRewardPrefab>();
                 item.spriteBG = day.AddComponent<UISprite>();
-                item.spriteBG.fillAmount = 1;
                 item.lbDay = Label(day.transform, "Day", "", 0, 30);
                 item.lbAmount = Label(day.transform, "Amount", "", 0, -30);
                 reward.rewardItems[i] = item;
