@@ -42,6 +42,8 @@ static class Play
         {
             Console.SetOut(console);
         }
+        // The engine logs a script's exception and goes on, as Unity does; no job may raise one.
+        Assert.DoesNotContain("Exception", output.ToString());
         return output.ToString();
     }
 

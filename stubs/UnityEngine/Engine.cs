@@ -73,7 +73,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 MonoBehaviour b = updaters[i];
-                if (b.live && b.started) b.updateCall();
+                if (b.live && b.started) Guard(b.updateCall);
             }
             RunCoroutines();
             RunInvokes();
@@ -81,7 +81,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 MonoBehaviour b = lateUpdaters[i];
-                if (b.live && b.started) b.lateUpdateCall();
+                if (b.live && b.started) Guard(b.lateUpdateCall);
             }
             RunDestroys();
         }
@@ -95,7 +95,7 @@ namespace UnityEngine
                 for (int i = 0; i < n; i++)
                 {
                     MonoBehaviour b = fixedUpdaters[i];
-                    if (b.live && b.started) b.fixedUpdateCall();
+                    if (b.live && b.started) Guard(b.fixedUpdateCall);
                 }
                 Physics.Step(step);
                 n = coroutines.Count;
@@ -197,8 +197,22 @@ namespace UnityEngine
         static void Call(MethodInfo method, MonoBehaviour target)
         {
             if (method == null) return;
-            object result = method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+            object result = null;
+            Guard(() => result = method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null));
             if (result is IEnumerator routine) target.StartCoroutine(routine);
+        }
+
+        // As in Unity, a script's exception is logged and the frame goes on.
+        static void Guard(Action call)
+        {
+            try
+            {
+                call();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
         }
 
         static Action Bind(MethodInfo method, MonoBehaviour target)
@@ -604,7 +618,7 @@ namespace UnityEngine
                 if (c.destroyed) continue;
                 Message m = FindMessage(c.GetType(), method, withArgument);
                 if (m == null) continue;
-                m.method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.takesArgument ? new[] { value } : null, null);
+                Guard(() => m.method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.takesArgument ? new[] { value } : null, null));
             }
         }
 
@@ -633,7 +647,7 @@ namespace UnityEngine
                     Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
                     continue;
                 }
-                m.method.Invoke(p.owner, BindingFlags.DoNotWrapExceptions, null, null, null);
+                Guard(() => m.method.Invoke(p.owner, BindingFlags.DoNotWrapExceptions, null, null, null));
             }
         }
 
@@ -665,16 +679,8 @@ namespace UnityEngine
         static void Step(Coroutine c)
         {
             c.lastFrame = frame;
-            bool more;
-            try
-            {
-                more = c.routine.MoveNext();
-            }
-            catch
-            {
-                c.done = true;
-                throw;
-            }
+            bool more = false;
+            Guard(() => more = c.routine.MoveNext());
             if (c.done) return;
             if (!more)
             {
