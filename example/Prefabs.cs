@@ -52,6 +52,7 @@ public class Prefabs
         GameObject go = Node(name, parent, position);
         Rigidbody body = go.AddComponent<Rigidbody>();
         body.mass = mass;
+        body.isKinematic = true;
         if (sphereRadius > 0)
         {
             go.AddComponent<SphereCollider>().radius = sphereRadius;
@@ -123,6 +124,8 @@ public class Prefabs
         crown.AddComponent<SpriteRenderer>();
         SpriteRenderer headSprite = Node("HeadSprite", head.transform).AddComponent<SpriteRenderer>();
 
+        // Saved frozen, as CharacterInformation.Freeze leaves it: the countdown's end unfreezes it.
+        info.freeze = true;
         info.headTransform = head.transform;
         info.mainRig = hip;
         info.holderRig = rightElbow;

@@ -25,6 +25,7 @@ public class FightTests
     {
         Play.Start(() => { PersistenData.addNewPurchaseData("Weapon1"); PersistenData.addNewPurchaseData("Weapon3"); });
         Play.Do("click Menu LoadEndless");
+        Vector3[] spawned = System.Array.ConvertAll(Play.Game.players, p => p.mainRig.position);
         UICenterOnChild center = Play.Game.ingameUI.center;
         Play.Do("click Ingame PrevGuide");
         Assert.Equal("Page3", center.centeredObject.name);
@@ -44,7 +45,10 @@ public class FightTests
         Assert.Contains("Time: 3", Play.Ui());
         Assert.Contains("Time: 2", Play.Do("wait 0.75", "ui"));
         Assert.Contains("Time: 1", Play.Do("wait 0.75", "ui"));
-        Assert.Contains("Time: Fight!", Play.Do("wait 0.75", "ui"));
+        screen = Play.Do("wait 0.75", "ui");
+        Assert.Contains("Time: Fight!", screen);
+        Assert.DoesNotMatch(@"HealthBar\d:", screen);
+        Assert.All(Play.Game.players, (p, i) => Assert.Equal(spawned[i], p.mainRig.position));
         Assert.Contains("fighter You: alive at (z 3, y 1) with weapon", Play.Do("wait 0.6", "ui"));
     }
 
