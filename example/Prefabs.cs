@@ -145,17 +145,13 @@ public class Prefabs
         Fields.Set(fighting, "leftHand", leftHand);
         Fields.Set(fighting, "rightHand", rightHand);
         Fields.Set(fighting, "leftKnee", leftKnee);
-        Fields.Set(fighting, "rightKnee", rightKnee);
-        Fields.Set(fighting, "rightElbow", rightElbow);
         Fields.Set(fighting, "torso", torso);
-        Fields.Set(fighting, "rightArm", rightArm);
         Fields.Set(fighting, "info", info);
 
         Fields.Set(ai, "info", info);
         Fields.Set(ai, "aimHelper", aim);
         Fields.Set(ai, "fighting", fighting);
         Fields.Set(ai, "health", health);
-        Fields.Set(ai, "rotation", rotation);
         Fields.Set(ai, "movement", movement);
         Fields.Set(ai, "step", step);
         Fields.Set(ai, "punchRange", 1.3f);

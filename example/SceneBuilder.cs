@@ -539,7 +539,6 @@ public static class SceneBuilder
                 ShopCoinPrefab item = pack.AddComponent<ShopCoinPrefab>();
                 item.lbAmount = Label(pack.transform, "Amount", "", 0, 10);
                 item.lbPrice = Label(pack.transform, "Price", "", 0, -15);
-                Fields.Set(item, "inapp_sku", "");
                 shopCoin.prefabs[i] = item;
             }
         }

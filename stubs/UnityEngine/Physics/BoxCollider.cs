@@ -5,13 +5,12 @@ namespace UnityEngine
 {
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal override void GetBox(out Vector3 min, out Vector3 max)
         {
             Transform t = transform;
-            Vector3 c = t.TransformPoint(center);
+            Vector3 c = t.position;
             Vector3 s = t.lossyScale;
             Quaternion r = t.rotation;
             Vector3 ax = r * new Vector3(size.x * s.x * 0.5f, 0f, 0f);

@@ -16,8 +16,7 @@ namespace UnityEngine
         const float BounceThreshold = 2f;
         const int IgnoreRaycastLayer = 2;
 
-        static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
-        public static Vector3 gravity = defaultGravity;
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         static readonly bool[,] ignored = new bool[32, 32];
 
@@ -120,7 +119,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // Forgets every contact, the ignored layer pairs and any change to gravity.
+        // Forgets every contact and the ignored layer pairs.
         internal static void Reset()
         {
             previous.Clear();
@@ -131,7 +130,6 @@ namespace UnityEngine
             Array.Clear(bodies);
             Array.Clear(shapes);
             Array.Clear(ignored);
-            gravity = defaultGravity;
         }
 
         // One fixed step: move the bodies, hold jointed ones, find contacts, push bodies out of
