@@ -8,7 +8,7 @@ using UnityEngine;
 // The typed commands: what a player's taps and the screen would be.
 public static class Commands
 {
-    const string Usage = "commands: ui | click NAME[#N] METHOD | wait SECONDS | key KEY | stick X Y | quit";
+    const string Usage = "commands: ui | click NAME[#N] | press NAME[#N] | release NAME[#N] | wait SECONDS | key KEY | stick X Y | quit";
 
     public static bool Run(string line, TextWriter output)
     {
@@ -24,8 +24,14 @@ public static class Commands
             case "ui":
                 PrintScreen(output);
                 break;
-            case "click" when words.Length == 3:
-                Click(words[1], words[2], output);
+            case "click" when words.Length == 2:
+                Tap<UIButton>(words[1], "OnClick", null, output);
+                break;
+            case "press" when words.Length == 2:
+                Tap<UIEventTrigger>(words[1], "OnPress", true, output);
+                break;
+            case "release" when words.Length == 2:
+                Tap<UIEventTrigger>(words[1], "OnPress", false, output);
                 break;
             case "wait" when words.Length == 2 && TryNumber(words[1], out float seconds):
                 int frames = (int)Math.Round(seconds * 60);
@@ -135,9 +141,9 @@ public static class Commands
         }
     }
 
-    // NAME#N picks the N-th active object of that name (entries the game makes share one name);
-    // a copy made at run time also answers to its original's name, without "(Clone)".
-    static GameObject Find(string name)
+    // NAME#N picks the N-th active object of that name with the component T (entries the game makes
+    // share one name); a copy made at run time also answers to its original's name, without "(Clone)".
+    static GameObject Find<T>(string name) where T : Component
     {
         int n = 1;
         int hash = name.LastIndexOf('#');
@@ -148,7 +154,7 @@ public static class Commands
         }
         foreach (var (obj, _) in ActiveObjects())
         {
-            if ((obj.name == name || obj.name == name + "(Clone)") && --n == 0)
+            if ((obj.name == name || obj.name == name + "(Clone)") && obj.GetComponent<T>() != null && --n == 0)
             {
                 return obj;
             }
@@ -156,15 +162,25 @@ public static class Commands
         return null;
     }
 
-    static void Click(string name, string method, TextWriter output)
+    // A tap reaches an NGUI button on screen whose collider, where it has one, is on; NGUI passes
+    // it on as a message (OnClick, or OnPress with pressed or released).
+    static void Tap<T>(string name, string message, object pressed, TextWriter output) where T : Component
     {
-        GameObject target = Find(name);
-        if (target == null)
+        GameObject button = Find<T>(name);
+        Collider collider = button == null ? null : button.GetComponent<Collider>();
+        if (button == null || (collider != null && !collider.enabled))
         {
-            output.WriteLine("no active object named " + name);
+            output.WriteLine("no button named " + name + " on screen");
             return;
         }
-        target.SendMessage(method);
+        if (pressed == null)
+        {
+            button.SendMessage(message);
+        }
+        else
+        {
+            button.SendMessage(message, pressed);
+        }
         Host.Frame();
     }
 

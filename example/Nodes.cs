@@ -39,12 +39,23 @@ public static class Nodes
         return sprite;
     }
 
-    // A button: a sprite with its caption in a child label named "Label".
-    public static UISprite Button(Transform parent, string name, string caption, float x = 0, float y = 0)
+    // A button: a sprite with its caption in a child label named "Label"; a tap runs the target's methods.
+    public static UISprite Button(Transform parent, string name, string caption, float x = 0, float y = 0, MonoBehaviour target = null, params string[] methods)
     {
         UISprite sprite = Sprite(parent, name, x, y);
         Label(sprite.transform, "Label", caption);
-        return sprite;
+        return target == null ? sprite : OnClick(sprite, target, methods);
+    }
+
+    // NGUI's UIButton on the object, wired as in the editor: a tap runs these methods of the target, in order.
+    public static T OnClick<T>(T button, MonoBehaviour target, params string[] methods) where T : Component
+    {
+        UIButton click = button.gameObject.AddComponent<UIButton>();
+        foreach (string method in methods)
+        {
+            click.onClick.Add(new EventDelegate(target, method));
+        }
+        return button;
     }
 
     public static TweenPosition Slide(GameObject go, Vector3 offset, float duration = 0.5f)

@@ -359,6 +359,7 @@ public class Prefabs
         entry.lbName = Label(go.transform, "Name", "", 0, 10);
         entry.lbLevel = Label(Node("LevelGroup", go.transform, new Vector3(0, -15, 0)).transform, "Level");
         entry.tickicon = Label(go.transform, "Tick", "(chosen)", 60, 0).gameObject;
+        OnClick(entry, entry, "ClickItem");
         return entry;
     }
 
@@ -371,6 +372,7 @@ public class Prefabs
         entry.sprIcon = Sprite(go.transform, "Icon");
         entry.lbName = Label(go.transform, "Name", "", 0, -30);
         entry.usingObject = Label(go.transform, "Using", "(equipped)", 0, 30).gameObject;
+        OnClick(entry, entry, "ClickItem");
         return entry;
     }
 }

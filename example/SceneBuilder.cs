@@ -75,13 +75,13 @@ public static class SceneBuilder
 
             UI2DSprite background = Node("Background", ui).AddComponent<UI2DSprite>();
             BuildCoins();
-            BuildMenu();
             BuildAdventure();
             BuildIngame();
             BuildBackpack();
             BuildShop();
             BuildOptions();
             BuildMissions();
+            BuildMenu();
             BuildDailyReward();
             WatchVideoContinue watch = BuildContinue();
             ShowDamage damage = Node("DamageDisplay", ui).AddComponent<ShowDamage>();
@@ -214,19 +214,19 @@ public static class SceneBuilder
             GameObject panel = Node("Panel", holder.transform);
             menu.ShowPanel = panel;
             Vector3 fromLeft = new Vector3(-600, 0, 0);
-            game.buttonAdventure = Slide(Button(panel.transform, "ButtonAdventure", "Adventure", 0, 120).gameObject, fromLeft);
-            game.buttonEndless = Slide(Button(panel.transform, "ButtonEndless", "Endless", 0, 40).gameObject, fromLeft);
-            game.buttonShop = Slide(Button(panel.transform, "ButtonShop", "Shop", 0, -40).gameObject, fromLeft);
-            game.buttonDailyMisson = Slide(Button(panel.transform, "ButtonMissions", "Daily missions", 0, -120).gameObject, fromLeft);
-            game.settingButton = Slide(Button(panel.transform, "ButtonSettings", "Settings", -400, -300).gameObject, new Vector3(0, -200, 0));
-            game.exitTween = Slide(Button(panel.transform, "ButtonExit", "Exit", 400, -300).gameObject, new Vector3(0, -200, 0));
+            game.buttonAdventure = Slide(Button(panel.transform, "ButtonAdventure", "Adventure", 0, 120, adventure, "ShowAdventurePanel").gameObject, fromLeft);
+            game.buttonEndless = Slide(Button(panel.transform, "ButtonEndless", "Endless", 0, 40, menu, "LoadEndless").gameObject, fromLeft);
+            game.buttonShop = Slide(Button(panel.transform, "ButtonShop", "Shop", 0, -40, menu, "OpenShop").gameObject, fromLeft);
+            game.buttonDailyMisson = Slide(Button(panel.transform, "ButtonMissions", "Daily missions", 0, -120, missions, "ShowPanel").gameObject, fromLeft);
+            game.settingButton = Slide(Button(panel.transform, "ButtonSettings", "Settings", -400, -300, options, "ClickShow", "checkShowSound", "checkShowMusic").gameObject, new Vector3(0, -200, 0));
+            game.exitTween = Slide(Button(panel.transform, "ButtonExit", "Exit", 400, -300, menu, "ShowConfirmExit").gameObject, new Vector3(0, -200, 0));
             GameObject confirm = Hidden("ConfirmExit", panel.transform);
             menu.confirmExit = confirm;
             GameObject window = Node("Window", confirm.transform);
             menu.exitTweener = Pop(window);
             Label(window.transform, "Question", "Exit the game?");
-            Button(window.transform, "ButtonYes", "Yes", -80, -60);
-            Button(window.transform, "ButtonNo", "No", 80, -60);
+            Button(window.transform, "ButtonYes", "Yes", -80, -60, menu, "Exit");
+            Button(window.transform, "ButtonNo", "No", 80, -60, menu, "HideConfirmExit");
         }
 
         void BuildAdventure()
@@ -235,7 +235,7 @@ public static class SceneBuilder
             adventure = holder.AddComponent<AdventureUI>();
             GameObject panel = Hidden("Panel", holder.transform);
             adventure.ShowPanel = panel;
-            Button(panel.transform, "ButtonBack", "Back", -400, 300);
+            Button(panel.transform, "ButtonBack", "Back", -400, 300, adventure, "HideAdventurePanel");
             AdventureItem[] items = new AdventureItem[3];
             for (int a = 0; a < 3; a++)
             {
@@ -253,6 +253,7 @@ public static class SceneBuilder
                     level.adventureID = a;
                     level.levelID = l;
                     level.boxClick = levelObject.AddComponent<BoxCollider>();
+                    OnClick(level, level, "ClickItem");
                     level.boxClick.size = new Vector3(100, 50, 1);
                     level.locker = Label(levelObject.transform, "Locked", "locked").gameObject;
                     GameObject opener = Node("Open", levelObject.transform);
@@ -301,9 +302,9 @@ public static class SceneBuilder
             ingame.center = center;
             ingame.guideObjects = guideObjects;
             Fields.Set(center, "centeredObject", guideObjects[0].gameObject);
-            Button(howTo.transform, "ButtonPrevGuide", "<", -300, 0);
-            Button(howTo.transform, "ButtonNextGuide", ">", 300, 0);
-            Button(howTo.transform, "ButtonContinue", "Continue", 0, -250);
+            Button(howTo.transform, "ButtonPrevGuide", "<", -300, 0, ingame, "PrevGuide");
+            Button(howTo.transform, "ButtonNextGuide", ">", 300, 0, ingame, "NextGuide");
+            Button(howTo.transform, "ButtonContinue", "Continue", 0, -250, ingame, "ShowSelectWeapon");
 
             GameObject select = Hidden("SelectWeapon", pregame.transform);
             ingame.panelSelectWeapon = select;
@@ -317,7 +318,7 @@ public static class SceneBuilder
             grid.maxPerLine = 1;
             ingame.grid = grid;
             ingame.selectWeaponPrefab = prefabs.SelectWeapon;
-            Button(select.transform, "ButtonStart", "Start", 0, -250);
+            Button(select.transform, "ButtonStart", "Start", 0, -250, ingame, "StartPlayGame");
 
             BuildInPlay(panel.transform);
             BuildPause(panel.transform);
@@ -337,17 +338,6 @@ public static class SceneBuilder
                 ingame.lbName[i] = Label(bars, "Name" + (i + 1), "", -450 + i * 300, 30);
             }
 
-            GameObject powerUps = Node("PowerUps", inPlay.transform, new Vector3(450, 0, 0));
-            ingame.gridPowerUps = powerUps.AddComponent<UIGrid>();
-            ingame.gridPowerUps.cellHeight = 80;
-            ingame.gridPowerUps.maxPerLine = 1;
-            string[] names = { "Heal", "Immortal", "Freeze" };
-            ingame.lbPowerUpCount = new UILabel[3];
-            for (int i = 0; i < 3; i++)
-            {
-                UISprite slot = Button(powerUps.transform, "PowerUp" + names[i], names[i]);
-                ingame.lbPowerUpCount[i] = Label(slot.transform, "Count", "", 30, -20);
-            }
 
             UILabel time = Label(inPlay.transform, "Time", "", 0, 100);
             TweenScale timeScale = time.gameObject.AddComponent<TweenScale>();
@@ -358,7 +348,7 @@ public static class SceneBuilder
             Fade(time.gameObject, 1, 0, 0.5f);
             ingame.lbTime = time;
 
-            Button(inPlay.transform, "ButtonPause", "Pause", 450, 300);
+            Button(inPlay.transform, "ButtonPause", "Pause", 450, 300, game, "PauseGame");
 
             // The player's controls; Game.PauseGame hides this whole object.
             GameObject controls = Node("Controller", inPlay.transform);
@@ -367,10 +357,26 @@ public static class SceneBuilder
             joystick.AddComponent<UISprite>();
             controller.moveJoystick = joystick.AddComponent<GameJoystick>();
             game.joystickObject = joystick;
-            UISprite attack = Sprite(controls.transform, "ButtonAttack", 400, -250);
+            UISprite attack = OnClick(Sprite(controls.transform, "ButtonAttack", 400, -250), controller, "SimpleCallAttack");
+            UIEventTrigger hold = attack.gameObject.AddComponent<UIEventTrigger>();
+            hold.onPress.Add(new EventDelegate(controller, "OnHoldButtonAttack"));
+            hold.onRelease.Add(new EventDelegate(controller, "OnReleaseButtonAttack"));
             controller.punchIcon = Label(attack.transform, "Punch", "Punch").gameObject;
             controller.shootIcon = Label(attack.transform, "Shoot", "Shoot").gameObject;
-            Button(controls.transform, "ButtonJump", "Jump", 250, -250);
+            Button(controls.transform, "ButtonJump", "Jump", 250, -250, controller, "Jump");
+
+            GameObject powerUps = Node("PowerUps", inPlay.transform, new Vector3(450, 0, 0));
+            ingame.gridPowerUps = powerUps.AddComponent<UIGrid>();
+            ingame.gridPowerUps.cellHeight = 80;
+            ingame.gridPowerUps.maxPerLine = 1;
+            string[] names = { "Heal", "Immortal", "Freeze" };
+            string[] uses = { "UseHealthPowerUp", "UseImmoPowerUp", "UseFreezePowerUp" };
+            ingame.lbPowerUpCount = new UILabel[3];
+            for (int i = 0; i < 3; i++)
+            {
+                UISprite slot = Button(powerUps.transform, "PowerUp" + names[i], names[i], 0, 0, controller, uses[i]);
+                ingame.lbPowerUpCount[i] = Label(slot.transform, "Count", "", 30, -20);
+            }
         }
 
         void BuildPause(Transform panel)
@@ -382,9 +388,9 @@ public static class SceneBuilder
             Label(window.transform, "Title", "Paused", 0, 150);
             (ingame.sprSound, ingame.lbSound) = PauseRow(window.transform, "Sound", 60);
             (ingame.sprMusic, ingame.lbMusic) = PauseRow(window.transform, "Music", 0);
-            Button(window.transform, "ButtonResume", "Resume", 0, -80);
-            Button(window.transform, "ButtonReplay", "Replay", -150, -150);
-            Button(window.transform, "ButtonMenu", "Menu", 150, -150);
+            Button(window.transform, "ButtonResume", "Resume", 0, -80, game, "ResumeGame");
+            Button(window.transform, "ButtonReplay", "Replay", -150, -150, ingame, "Replay");
+            Button(window.transform, "ButtonMenu", "Menu", 150, -150, ingame, "ToMenu");
         }
 
         // IngameUI.ShowPausePanel finds the row's "name" label two levels above the state label.
@@ -400,7 +406,7 @@ public static class SceneBuilder
         {
             GameObject post = Node("PostGame", panel);
             ingame.panelPostGame = post;
-            Button(post.transform, "ButtonRate", "Rate us", 400, -300);
+            Button(post.transform, "ButtonRate", "Rate us", 400, -300, ingame, "RateNow");
 
             GameObject adv = Node("Adventure", post.transform);
             ingame.panelAdventure = adv;
@@ -408,12 +414,12 @@ public static class SceneBuilder
             ingame.lbKillA = Label(adv.transform, "Kills", "", 0, 120);
             ingame.lbTimeA = Label(adv.transform, "Time", "", 0, 80);
             ingame.lbCoinA = Label(adv.transform, "Coins", "", 0, 40);
-            GameObject x2A = Button(adv.transform, "ButtonX2", "Watch a video: x2 coins", 0, -40).gameObject;
+            GameObject x2A = Button(adv.transform, "ButtonX2", "Watch a video: x2 coins", 0, -40, ingame, "x2Coin").gameObject;
             ingame.x2CoinButtonA = x2A;
             ingame.lbx2CoinA = Label(x2A.transform, "Amount", "", 0, -20);
-            ingame.buttonNextLevelA = Button(adv.transform, "ButtonNextLevel", "Next level", 0, -120).gameObject;
-            Button(adv.transform, "ButtonReplay", "Replay", -150, -200);
-            Button(adv.transform, "ButtonMenu", "Menu", 150, -200);
+            ingame.buttonNextLevelA = Button(adv.transform, "ButtonNextLevel", "Next level", 0, -120, ingame, "NextLevel").gameObject;
+            Button(adv.transform, "ButtonReplay", "Replay", -150, -200, ingame, "Replay");
+            Button(adv.transform, "ButtonMenu", "Menu", 150, -200, ingame, "ToMenu");
 
             GameObject endless = Node("Endless", post.transform);
             ingame.panelEndless = endless;
@@ -423,11 +429,11 @@ public static class SceneBuilder
             ingame.lbWaves = Label(endless.transform, "Waves", "", 0, 60);
             ingame.lbTotalScore = Label(endless.transform, "Score", "", 0, 20);
             ingame.lbCoin = Label(endless.transform, "Coins", "", 0, -20);
-            GameObject x2 = Button(endless.transform, "ButtonX2", "Watch a video: x2 coins", 0, -80).gameObject;
+            GameObject x2 = Button(endless.transform, "ButtonX2", "Watch a video: x2 coins", 0, -80, ingame, "x2Coin").gameObject;
             ingame.x2CoinButton = x2;
             ingame.lbx2Coin = Label(x2.transform, "Amount", "", 0, -20);
-            Button(endless.transform, "ButtonReplay", "Replay", -150, -200);
-            Button(endless.transform, "ButtonMenu", "Menu", 150, -200);
+            Button(endless.transform, "ButtonReplay", "Replay", -150, -200, ingame, "Replay");
+            Button(endless.transform, "ButtonMenu", "Menu", 150, -200, ingame, "ToMenu");
 
             ingame.tweenItems = new UITweener[] { Pop(adv), Pop(endless) };
         }
@@ -439,7 +445,7 @@ public static class SceneBuilder
             backpack.game = game;
             GameObject group = Node("BackpackGroup", inPlay.transform, new Vector3(-450, 0, 0));
             backpack.backPackGroup = group;
-            Button(group.transform, "ButtonBackpack", "Backpack");
+            Button(group.transform, "ButtonBackpack", "Backpack", 0, 0, backpack, "ClickBackPack");
             GameObject items = Node("Items", group.transform, new Vector3(0, 80, 0));
             items.AddComponent<UISprite>();
             backpack.backpackTweener = Fade(items, 0, 1);
@@ -452,6 +458,7 @@ public static class SceneBuilder
                 BackPackItemPrefab item = Button(items.transform, "BackpackItem" + i, prefabs.Weapons[i].itemName).gameObject.AddComponent<BackPackItemPrefab>();
                 item.id = prefabs.Weapons[i].id;
                 item.backpack = backpack;
+                OnClick(item, item, "ClickThisItem");
                 backpack.listItems[i] = item;
             }
             backpack.lbGuide = Label(group.transform, "Guide", "Tap a weapon to hold it", 0, -40);
@@ -464,13 +471,13 @@ public static class SceneBuilder
             shop = holder.AddComponent<ShopItemUI>();
             GameObject panel = Hidden("Panel", holder.transform);
             shop.ShowPanel = panel;
-            Button(panel.transform, "ButtonBack", "Back", -450, 300);
-            Button(panel.transform, "ButtonVideo", "Watch a video: +250 coins", 0, 300);
+            Button(panel.transform, "ButtonBack", "Back", -450, 300, shop, "HideShop");
+            Button(panel.transform, "ButtonVideo", "Watch a video: +250 coins", 0, 300, shop, "WatchVideoGet250Coins");
 
             GameObject tabs = Node("Tabs", panel.transform, new Vector3(-300, 220, 0));
-            shop.sprButtonPlayer = Button(tabs.transform, "TabPlayer", "Player", -200, 0);
-            shop.sprButtonWeapons = Button(tabs.transform, "TabWeapons", "Weapons", 0, 0);
-            shop.sprButtonPowerUps = Button(tabs.transform, "TabPowerUps", "Power-ups", 200, 0);
+            shop.sprButtonPlayer = Button(tabs.transform, "TabPlayer", "Player", -200, 0, shop, "ShowPlayerData");
+            shop.sprButtonWeapons = Button(tabs.transform, "TabWeapons", "Weapons", 0, 0, shop, "ShowWeapons");
+            shop.sprButtonPowerUps = Button(tabs.transform, "TabPowerUps", "Power-ups", 200, 0, shop, "ShowPowerUps");
 
             GameObject list = Node("List", panel.transform, new Vector3(-300, 0, 0));
             GameObject scroll = Node("ScrollView", list.transform);
@@ -496,7 +503,7 @@ public static class SceneBuilder
             shop.lbUpgradeDesc = Label(weapon.transform, "UpgradeDesc", "", 0, -90);
             GameObject upgrade = Node("Upgrade", weapon.transform, new Vector3(0, -130, 0));
             shop.groupUpgrade = upgrade;
-            UISprite upgradeButton = Sprite(upgrade.transform, "ButtonUpgrade");
+            UISprite upgradeButton = OnClick(Sprite(upgrade.transform, "ButtonUpgrade"), shop, "UpgradeWeapon");
             shop.buttonUpgrade = upgradeButton.gameObject;
             shop.lbAddUpgrade = Label(upgradeButton.transform, "Label", "", 0, 10);
             shop.lbUpgradePrice = Label(upgradeButton.transform, "Price", "", 0, -15);
@@ -514,16 +521,16 @@ public static class SceneBuilder
             shop.groupBuy = buy;
             shop.gridBuy = buy.AddComponent<UIGrid>();
             shop.gridBuy.cellWidth = 160;
-            UISprite coinButton = Sprite(buy.transform, "ButtonCoin");
+            UISprite coinButton = OnClick(Sprite(buy.transform, "ButtonCoin"), shop, "BuyWithCoin");
             shop.buttonCoin = coinButton.gameObject;
             shop.lbCoin = Label(coinButton.transform, "Price");
-            UISprite inappButton = Sprite(buy.transform, "ButtonInapp");
+            UISprite inappButton = OnClick(Sprite(buy.transform, "ButtonInapp"), shop, "BuyWithInapp");
             shop.buttonInapp = inappButton.gameObject;
             shop.lbInapp = Label(inappButton.transform, "Price");
 
             GameObject use = Hidden("Use", details.transform, new Vector3(0, -200, 0));
             shop.groupUse = use;
-            shop.buttonUse = Button(use.transform, "ButtonUse", "Equip / unequip").gameObject;
+            shop.buttonUse = Button(use.transform, "ButtonUse", "Equip / unequip", 0, 0, shop, "EquipWeapon").gameObject;
 
             shop.tweeners = new UITweener[] { Pop(details), Slide(list, new Vector3(-400, 0, 0)) };
 
@@ -539,6 +546,7 @@ public static class SceneBuilder
                 ShopCoinPrefab item = pack.AddComponent<ShopCoinPrefab>();
                 item.lbAmount = Label(pack.transform, "Amount", "", 0, 10);
                 item.lbPrice = Label(pack.transform, "Price", "", 0, -15);
+                OnClick(item, item, "ClickItem");
                 shopCoin.prefabs[i] = item;
             }
         }
@@ -552,15 +560,15 @@ public static class SceneBuilder
             GameObject window = Node("Window", panel.transform);
             options.tweener = Pop(window);
             Label(window.transform, "Title", "Settings", 0, 200);
-            options.sprSound = Button(window.transform, "ButtonSound", "Sound", 0, 100);
+            options.sprSound = Button(window.transform, "ButtonSound", "Sound", 0, 100, options, "SoundButton");
             options.lbSound = Label(options.sprSound.transform, "State", "", 100, 0);
-            options.sprMusic = Button(window.transform, "ButtonMusic", "Music", 0, 40);
+            options.sprMusic = Button(window.transform, "ButtonMusic", "Music", 0, 40, options, "MusicButton");
             options.lbMusic = Label(options.sprMusic.transform, "State", "", 100, 0);
-            Button(window.transform, "ButtonPrevLanguage", "<", -150, -20);
+            Button(window.transform, "ButtonPrevLanguage", "<", -150, -20, options, "PrevLanguageButton");
             options.lbLanguage = Label(window.transform, "Language", "", 0, -20);
-            Button(window.transform, "ButtonNextLanguage", ">", 150, -20);
-            Button(window.transform, "ButtonRestore", "Restore purchases", 0, -100);
-            Button(window.transform, "ButtonClose", "Close", 0, -180);
+            Button(window.transform, "ButtonNextLanguage", ">", 150, -20, options, "NextLanguageButton");
+            Button(window.transform, "ButtonRestore", "Restore purchases", 0, -100, options, "RestorePurchaseButton");
+            Button(window.transform, "ButtonClose", "Close", 0, -180, options, "ClickHide");
             options.allLanguages = new[] { "English", "中文" };
         }
 
@@ -582,12 +590,12 @@ public static class SceneBuilder
                 item.sprMission = Sprite(entry.transform, "Icon", -300, 0);
                 item.missionDesc = Label(entry.transform, "Desc", "", -100, 0);
                 item.missionReward = Label(entry.transform, "Reward", "", 100, 0);
-                item.sprButton = Sprite(entry.transform, "Button", 250, 0);
+                item.sprButton = OnClick(Sprite(entry.transform, "ButtonPrize" + (i + 1), 250, 0), item, "CollectPrize");
                 item.sprButton.gameObject.AddComponent<BoxCollider>().size = new Vector3(120, 50, 1);
                 item.missionProgress = Label(item.sprButton.transform, "Progress");
                 missions.items[i] = item;
             }
-            Button(window.transform, "ButtonClose", "Close", 0, -220);
+            Button(window.transform, "ButtonClose", "Close", 0, -220, missions, "Hide");
         }
 
         void BuildDailyReward()
@@ -610,7 +618,7 @@ public static class SceneBuilder
                 item.lbAmount = Label(day.transform, "Amount", "", 0, -30);
                 reward.rewardItems[i] = item;
             }
-            Button(window.transform, "ButtonCollect", "Collect", 0, -200);
+            Button(window.transform, "ButtonCollect", "Collect", 0, -200, reward, "Collect");
         }
 
         WatchVideoContinue BuildContinue()
@@ -620,8 +628,8 @@ public static class SceneBuilder
             GameObject panel = Hidden("Panel", holder.transform);
             watch.panel = panel;
             Label(panel.transform, "Question", "Continue? Watch a video to get back in the fight.", 0, 100);
-            Button(panel.transform, "ButtonWatch", "Watch", -100, -50);
-            Button(panel.transform, "ButtonCancel", "No, thanks", 100, -50);
+            Button(panel.transform, "ButtonWatch", "Watch", -100, -50, watch, "ClickWatch");
+            Button(panel.transform, "ButtonCancel", "No, thanks", 100, -50, watch, "ClickCancel");
             return watch;
         }
     }

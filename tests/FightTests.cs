@@ -13,7 +13,7 @@ public class FightTests
     public void EndlessOpensThePreGameScreenOfWaveOne()
     {
         Play.Start();
-        string screen = Play.Do("click Menu LoadEndless", "ui");
+        string screen = Play.Do("click ButtonEndless", "ui");
         Assert.Contains("Ingame/Panel/WaveName: Wave 1", screen);
         Assert.Contains("PreGame/HowToPlay/Guide/Page1", screen);
         Assert.DoesNotContain("ButtonEndless", screen);
@@ -24,24 +24,24 @@ public class FightTests
     public void PreGameGuideWrapsWeaponIsChosenAndCountdownPutsItInHand()
     {
         Play.Start(() => { PersistenData.addNewPurchaseData("Weapon1"); PersistenData.addNewPurchaseData("Weapon3"); });
-        Play.Do("click Menu LoadEndless");
+        Play.Do("click ButtonEndless");
         Vector3[] spawned = System.Array.ConvertAll(Play.Game.players, p => p.mainRig.position);
         UICenterOnChild center = Play.Game.ingameUI.center;
-        Play.Do("click Ingame PrevGuide");
+        Play.Do("click ButtonPrevGuide");
         Assert.Equal("Page3", center.centeredObject.name);
-        Play.Do("click Ingame NextGuide");
+        Play.Do("click ButtonNextGuide");
         Assert.Equal("Page1", center.centeredObject.name);
 
-        string screen = Play.Do("click Ingame ShowSelectWeapon", "wait 0.1", "ui");
+        string screen = Play.Do("click ButtonContinue", "wait 0.1", "ui");
         Assert.Contains("SelectWeaponItem(Clone)/Name: 无武器", screen);
         Assert.Contains("SelectWeaponItem(Clone)/Name: Shotgun", screen);
         Assert.Contains("SelectWeaponItem(Clone)/Name: Grenade Launcher", screen);
         Assert.DoesNotContain("Laser Pistol", screen);
-        Play.Do("click SelectWeaponItem#3 ClickItem");
+        Play.Do("click SelectWeaponItem#3");
         Assert.Equal(3, PersistenData.UsingWeapon);
         Assert.All(Object.FindObjectsOfType<SelectWeaponPrefab>(), item => Assert.Equal(item.connectWeaponID == 3, item.tickicon.activeSelf));
 
-        Play.Do("click Ingame StartPlayGame");
+        Play.Do("click ButtonStart");
         Assert.Contains("Time: 3", Play.Ui());
         Assert.Contains("Time: 2", Play.Do("wait 0.75", "ui"));
         Assert.Contains("Time: 1", Play.Do("wait 0.75", "ui"));
@@ -61,9 +61,9 @@ public class FightTests
         float z = player.mainRig.position.z;
         Play.Do("stick -1 0", "wait 0.3", "stick 0 0");
         Assert.True(player.mainRig.position.z > z + 1);
-        Play.Do("wait 0.5", "click Controller Jump", "wait 0.2");
+        Play.Do("wait 0.5", "click ButtonJump", "wait 0.2");
         Assert.True(player.mainRig.position.y > 2);
-        Play.Do("wait 1", "click Controller SimpleCallAttack");
+        Play.Do("wait 1", "press ButtonAttack", "release ButtonAttack");
         Assert.Equal(0, player.GetComponent<CharacterFighting>().sincePunch, 1);
         Assert.True(Play.Until(() => System.Array.Exists(Play.Game.players, p => p != player && Armed(p)), 20));
     }
@@ -75,17 +75,17 @@ public class FightTests
         Play.Fight();
         CharacterHealth health = Health(Play.Player);
         health.currentHealth = 10;
-        string screen = Play.Do("click Controller UseHealthPowerUp", "ui");
+        string screen = Play.Do("click PowerUpHeal", "ui");
         Assert.Equal(240, health.currentHealth);
         Assert.DoesNotContain("PowerUpHeal", screen);
         Assert.Contains("PowerUpImmortal/Count: 2", screen);
 
-        Play.Do("click Controller UseImmoPowerUp", "wait 0.5");
+        Play.Do("click PowerUpImmortal", "wait 0.5");
         Assert.Contains("PowerUpImmortal/Count: 1", Play.Ui());
         health.TakeDamage(50, null, false);
         Assert.Equal(240, health.currentHealth);
 
-        Play.Do("click Controller UseFreezePowerUp");
+        Play.Do("click PowerUpFreeze");
         Assert.All(Play.Game.players, p => Assert.Equal(p != Play.Player, p.freeze));
         Play.Do("wait 3.1");
         Assert.All(Play.Game.players, p => Assert.False(p.freeze));
@@ -100,7 +100,7 @@ public class FightTests
     {
         Play.Start(() => PlayerPrefs.SetInt("Coin", 1000));
         Assert.DoesNotContain("PowerUpHeal", Play.Fight() + Play.Ui());
-        Play.Do("click Game PauseGame", "click Ingame ToMenu", "click Menu OpenShop", "click Shop ShowPowerUps", "click Shop BuyWithCoin", "click Shop HideShop");
+        Play.Do("click ButtonPause", "click ButtonMenu", "click ButtonShop", "click TabPowerUps", "click ButtonCoin", "click ButtonBack");
         Assert.Contains("PowerUpHeal/Count: 1", Play.Fight() + Play.Ui());
     }
 
@@ -109,11 +109,11 @@ public class FightTests
     {
         Play.Start(() => { PersistenData.addNewPurchaseData("Weapon0"); PersistenData.addNewPurchaseData("Weapon2"); });
         Play.Fight();
-        string screen = Play.Do("click Backpack ClickBackPack", "ui");
+        string screen = Play.Do("click ButtonBackpack", "ui");
         Assert.Contains("BackpackItem0/Label: Laser Pistol", screen);
         Assert.Contains("BackpackItem2/Label: Burst Rifle", screen);
         Assert.DoesNotContain("BackpackItem1", screen);
-        screen = Play.Do("click BackpackItem2 ClickThisItem", "ui");
+        screen = Play.Do("click BackpackItem2", "ui");
         Assert.True(Armed(Play.Player));
         Assert.DoesNotContain("BackpackItem2", screen);
         Assert.Contains("BackpackItem0", screen);
@@ -124,18 +124,18 @@ public class FightTests
     {
         Play.Start();
         Play.Fight();
-        string screen = Play.Do("click Game PauseGame", "ui");
+        string screen = Play.Do("click ButtonPause", "ui");
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("Sound/name: 音效", screen);
         Assert.Contains("Sound/Button/State: On", screen);
         Vector3 position = Play.Player.mainRig.position;
         Play.Do("wait 1");
         Assert.Equal(position, Play.Player.mainRig.position);
-        Play.Do("click Game ResumeGame");
+        Play.Do("click ButtonResume");
         Assert.Equal(1, Time.timeScale);
         Assert.DoesNotContain("Pause/Window", Play.Ui());
-        Assert.Contains("PreGame/HowToPlay", Play.Do("click Game PauseGame", "click Ingame Replay", "ui"));
-        Assert.Contains("ButtonEndless", Play.Do("click Ingame ShowSelectWeapon", "wait 3", "click Game PauseGame", "click Ingame ToMenu", "ui"));
+        Assert.Contains("PreGame/HowToPlay", Play.Do("click ButtonPause", "click ButtonReplay", "ui"));
+        Assert.Contains("ButtonEndless", Play.Do("click ButtonContinue", "wait 3", "click ButtonPause", "click ButtonMenu", "ui"));
     }
 
     [Fact]
@@ -155,15 +155,15 @@ public class FightTests
 
         Play.Do("key H", "wait 4");
         Health(Play.Player).Die(null);
-        screen = Play.Do("wait 1", "click Continue ClickCancel", "wait 3", "ui");
+        screen = Play.Do("wait 1", "click ButtonCancel", "wait 3", "ui");
         Assert.Contains("Endless/Kills: 6", screen);
         Assert.Contains("Endless/Waves: 2", screen);
         Assert.Contains("Endless/Score: 1600", screen);
         Assert.Contains("Endless/Coins: 320", screen);
         Assert.Equal(320, PersistenData.Coin);
-        Play.Do("click Ingame x2Coin");
+        Play.Do("click ButtonX2");
         Assert.Equal(640, PersistenData.Coin);
-        Assert.Contains("market://details?id=", Play.Do("click Ingame RateNow"));
+        Assert.Contains("market://details?id=", Play.Do("click ButtonRate"));
     }
 
     [Fact]
@@ -174,7 +174,7 @@ public class FightTests
         Health(Play.Player).Die(null);
         Assert.Contains("Continue/Panel/ButtonWatch", Play.Do("wait 1", "ui"));
         Assert.All(Play.Game.players, p => Assert.True(p.freeze));
-        string screen = Play.Do("click Continue ClickWatch", "ui");
+        string screen = Play.Do("click ButtonWatch", "ui");
         Assert.DoesNotContain("Continue/Panel", screen);
         Assert.True(Play.Player.isAlive);
         Assert.False(Health(Play.Player).CanTakeDamage);

@@ -25,13 +25,13 @@ public class MenuTests
     {
         string screen = Play.Start() + Play.Ui();
         Assert.Contains("Day1/Day: 今天", screen);
-        Play.Do("click DailyReward Collect", "wait 1");
+        Play.Do("click ButtonCollect", "wait 1");
         Assert.Equal(50, PersistenData.Coin);
         Assert.DoesNotContain("Day1/Day", Play.Restart() + Play.Ui());
         PlayerPrefs.SetString("DailyRewardDay", DateTime.Today.AddDays(-1).Ticks.ToString());
         screen = Play.Restart() + Play.Ui();
         Assert.Contains("Day2/Day: 今天", screen);
-        Play.Do("click DailyReward Collect");
+        Play.Do("click ButtonCollect");
         Assert.Equal(150, PersistenData.Coin);
     }
 
@@ -48,26 +48,27 @@ public class MenuTests
                 PlayerPrefs.SetInt("Mission" + i + "Reward", 100);
             }
         });
-        Assert.Contains("Mission1/Button/Progress: 0/2", Play.Do("click DailyMissions ShowPanel", "ui"));
+        Assert.Contains("Mission1/ButtonPrize1/Progress: 0/2", Play.Do("click ButtonMissions", "ui"));
         Play.Fight();
-        Play.Do("key H", "wait 3", "click Game PauseGame", "click Ingame ToMenu");
-        string screen = Play.Do("click DailyMissions ShowPanel", "ui");
-        Assert.Contains("Mission1/Button/Progress: 领取", screen);
-        Assert.Contains("Mission2/Button/Progress: 1/3", screen);
+        Play.Do("key H", "wait 3", "click ButtonPause", "click ButtonMenu");
+        string screen = Play.Do("click ButtonMissions", "ui");
+        Assert.Contains("Mission1/ButtonPrize1/Progress: 领取", screen);
+        Assert.Contains("Mission2/ButtonPrize2/Progress: 1/3", screen);
         Assert.Equal(2, Play.Find<DailyMissionController>().todayMissions[0].CurrentProgress);
         int coins = PersistenData.Coin;
-        Play.Do("click Mission1 CollectPrize", "click Mission1 CollectPrize");
+        Play.Do("click ButtonPrize1", "click ButtonPrize1");
         Assert.Equal(coins + 100, PersistenData.Coin);
-        Assert.Contains("Mission1/Button/Progress: 已领取", Play.Ui());
+        Assert.Contains("Mission1/ButtonPrize1/Progress: 已领取", Play.Ui());
     }
 
     [Fact]
     public void ExitAsksFirstThenEndsTheProgram()
     {
         Play.Start();
-        Assert.Contains("ConfirmExit", Play.Do("click Menu ShowConfirmExit", "ui"));
-        Assert.DoesNotContain("ConfirmExit", Play.Do("click Menu HideConfirmExit", "ui"));
-        Assert.False(Commands.Run("click Menu Exit", Console.Out));
+        Assert.Contains("ConfirmExit", Play.Do("click ButtonExit", "ui"));
+        Assert.DoesNotContain("ConfirmExit", Play.Do("click ButtonNo", "ui"));
+        Play.Do("click ButtonExit");
+        Assert.False(Commands.Run("click ButtonYes", Console.Out));
         Assert.True(Host.QuitRequested);
     }
 

@@ -19,15 +19,15 @@ public class PhysicsTests
             }
         });
         Play.Game.AllowComputer = false;
-        Play.Do("click Adventure ShowAdventurePanel");
-        Play.Fight("click Level1-1 ClickItem");
+        Play.Do("click ButtonAdventure");
+        Play.Fight("click Level1-1");
     }
 
     [Fact]
     public void EndlessFightWithNoInputHurtsAndKills()
     {
         Play.Start();
-        Play.Do("click Menu LoadEndless");
+        Play.Do("click ButtonEndless");
         List<CharacterInformation> hurtByRival = new List<CharacterInformation>();
         foreach (CharacterInformation fighter in Play.Game.players)
         {
@@ -39,7 +39,7 @@ public class PhysicsTests
                 }
             };
         }
-        Play.Do("click Ingame ShowSelectWeapon", "wait 3");
+        Play.Do("click ButtonContinue", "wait 3");
         Assert.True(Play.Until(() => hurtByRival.Count > 0 && System.Array.Exists(Play.Game.players, p => !p.isAlive), 120));
     }
 
@@ -70,7 +70,7 @@ public class PhysicsTests
         CharacterInformation target = Play.Game.players[2];
         CharacterInformation attacker = null;
         Health(target).OnStickmanTakeDamage += (by, damage) => attacker = by;
-        Play.Do("wait 1", "click Controller SimpleCallAttack", "wait 0.5");
+        Play.Do("wait 1", "click ButtonAttack", "wait 0.5");
         Assert.Equal(Play.Player, attacker);
         Assert.True(Health(target).currentHealth < 100);
         Assert.Contains("DamageDisplay/DamageLabel(Clone): 20", Play.Ui());
@@ -82,7 +82,7 @@ public class PhysicsTests
         CalmFight(3);
         CharacterInformation target = Play.Game.players[2];
         float before = Health(target).currentHealth;
-        Play.Do("wait 1", "click Controller SimpleCallAttack", "wait 2");
+        Play.Do("wait 1", "click ButtonAttack", "wait 2");
         Assert.True(Health(target).currentHealth < before);
         Assert.Contains(Object.FindObjectsOfType<Explosion>(), e => e.damage > 0);
 

@@ -65,9 +65,15 @@ static class Play
 
     public static CharacterInformation Player => Game.instance.playerController.info;
 
-    // Endless mode from the menu through the pre-game screen to the end of the countdown.
-    public static string Fight(string start = "click Menu LoadEndless")
+    // Endless mode from the menu through the pre-game screen (the weapon choice shows only when a
+    // weapon is owned) to the end of the countdown.
+    public static string Fight(string start = "click ButtonEndless")
     {
-        return Do(start, "click Ingame ShowSelectWeapon", "click Ingame StartPlayGame", "wait 3");
+        string screen = Do(start, "click ButtonContinue");
+        if (Game.ingameUI.panelSelectWeapon.activeSelf)
+        {
+            screen += Do("click ButtonStart");
+        }
+        return screen + Do("wait 3");
     }
 }

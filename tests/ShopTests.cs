@@ -10,23 +10,24 @@ public class ShopTests
     public void WeaponIsBoughtUpgradedToTenAndEquippedWithCoins()
     {
         Play.Start(() => PlayerPrefs.SetInt("Coin", 5000));
-        string screen = Play.Do("click Menu OpenShop", "ui");
+        string screen = Play.Do("click ButtonShop", "ui");
         Assert.Contains("ShopItem(Clone)/Name: Laser Pistol", screen);
         Assert.Contains("Details/Name: Laser Pistol", screen);
         Assert.Contains("Weapon/Level: 未解锁", screen);
         ShopItemPrefab[] items = Object.FindObjectsOfType<ShopItemPrefab>();
         Assert.True(items[0].sprIcon.color.a < 1);
+        Assert.Contains("no button named ButtonUse on screen", Play.Do("click ButtonUse"));
 
-        Assert.Contains("not paid", Play.Do("click Shop BuyWithInapp"));
+        Assert.Contains("not paid", Play.Do("click ButtonInapp"));
         Assert.False(PersistenData.checkHasItem(Shown(0).PrefKey));
-        Play.Do("click Shop BuyWithCoin");
+        Play.Do("click ButtonCoin");
         Assert.Equal(4800, PersistenData.Coin);
         Assert.True(PersistenData.checkHasItem(Shown(0).PrefKey));
         Assert.Equal(1, items[0].sprIcon.color.a);
 
         for (int i = 0; i < 9; i++)
         {
-            Play.Do("click Shop UpgradeWeapon");
+            Play.Do("click ButtonUpgrade");
         }
         Assert.Equal(9, Shown(0).Level);
         Assert.Equal(4800 - 9 * 100, PersistenData.Coin);
@@ -35,9 +36,9 @@ public class ShopTests
         Assert.Contains("UpgradeDesc: Maximum level reached", screen);
         Assert.DoesNotContain("ButtonUpgrade", screen);
 
-        Play.Do("click Shop EquipWeapon");
+        Play.Do("click ButtonUse");
         Assert.Equal(0, PersistenData.UsingWeapon);
-        Play.Do("click Shop EquipWeapon");
+        Play.Do("click ButtonUse");
         Assert.Equal(-1, PersistenData.UsingWeapon);
     }
 
@@ -45,13 +46,13 @@ public class ShopTests
     public void PowerUpBoughtWithCoinsAddsOneToItsCount()
     {
         Play.Start(() => PlayerPrefs.SetInt("Coin", 150));
-        string screen = Play.Do("click Menu OpenShop", "click Shop ShowPowerUps", "ui");
+        string screen = Play.Do("click ButtonShop", "click TabPowerUps", "ui");
         Assert.Contains("ShopItem(Clone)/Name: Heal", screen);
         Assert.Contains("ShopItem(Clone)/Name: Freeze", screen);
-        Play.Do("click ShopItem#2 ClickItem", "click Shop BuyWithCoin");
+        Play.Do("click ShopItem#2", "click ButtonCoin");
         Assert.Equal(1, PersistenData.ImmoPowerUps);
         Assert.Equal(0, PersistenData.Coin);
-        Play.Do("click Shop BuyWithCoin");
+        Play.Do("click ButtonCoin");
         Assert.Equal(1, PersistenData.ImmoPowerUps);
         Assert.Contains("PowerUp/Amount: 1", Play.Ui());
     }
@@ -60,9 +61,9 @@ public class ShopTests
     public void VideoPaysTwoHundredFiftyAndCoinPacksStayUnpaid()
     {
         Play.Start();
-        Assert.Contains("watched", Play.Do("click Menu OpenShop", "click Shop WatchVideoGet250Coins"));
+        Assert.Contains("watched", Play.Do("click ButtonShop", "click ButtonVideo"));
         Assert.Equal(250, PersistenData.Coin);
-        Assert.Contains("not paid", Play.Do("click CoinPack1 ClickItem"));
+        Assert.Contains("not paid", Play.Do("click CoinPack1"));
         Assert.Equal(250, PersistenData.Coin);
     }
 
@@ -82,16 +83,17 @@ public class ShopTests
     public void OptionsSwitchSoundMusicAndLanguageAndAskTheStoreToRestore()
     {
         Play.Start();
-        string screen = Play.Do("click Menu ShowOptions", "click Options SoundButton", "click Options MusicButton", "ui");
+        Assert.Contains("ButtonSound/State: On", Play.Do("click ButtonSettings", "ui"));
+        string screen = Play.Do("click ButtonSound", "click ButtonMusic", "ui");
         Assert.Contains("ButtonSound/State: Off", screen);
         Assert.Contains("ButtonMusic/State: Off", screen);
-        Assert.Contains("Language: 中文", Play.Do("click Options NextLanguageButton", "ui"));
-        Assert.Contains("nothing", Play.Do("click Options RestorePurchaseButton"));
+        Assert.Contains("Language: 中文", Play.Do("click ButtonNextLanguage", "ui"));
+        Assert.Contains("nothing", Play.Do("click ButtonRestore"));
         Play.Restart();
         Assert.False(PersistenData.Sound);
         Assert.False(PersistenData.Music);
-        Assert.Contains("WaveName: 波次 1", Play.Do("click Menu LoadEndless", "ui"));
-        Assert.Contains("State: 关", Play.Do("click Ingame ShowSelectWeapon", "wait 3", "click Game PauseGame", "ui"));
-        Assert.Contains("Language: English", Play.Do("click Game ResumeGame", "click Ingame ToMenu", "click Menu ShowOptions", "click Options PrevLanguageButton", "ui"));
+        Assert.Contains("WaveName: 波次 1", Play.Do("click ButtonEndless", "ui"));
+        Assert.Contains("State: 关", Play.Do("click ButtonContinue", "wait 3", "click ButtonPause", "ui"));
+        Assert.Contains("Language: English", Play.Do("click ButtonMenu", "click ButtonSettings", "click ButtonPrevLanguage", "ui"));
     }
 }

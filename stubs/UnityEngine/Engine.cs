@@ -430,8 +430,14 @@ namespace UnityEngine
 
         static bool HoldsObject(Type t) => t == typeof(object) || typeof(Object).IsAssignableFrom(t);
 
-        // Points every field that refers into the original tree at the copy's counterpart.
-        static void Remap(Component copy, Dictionary<Object, Object> map)
+        // A [Serializable] class of the scripts' own (such as NGUI's EventDelegate), which Unity copies by value.
+        static bool IsPlain(Type t) => t.IsClass && t != typeof(string) && !HoldsObject(t) && t.IsDefined(typeof(SerializableAttribute), false);
+
+        static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        // Points every field that refers into the original tree at the copy's counterpart; a list of
+        // plain serialized objects gets copies of them, remapped the same way.
+        static void Remap(object copy, Dictionary<Object, Object> map)
         {
             Type type = copy.GetType();
             if (!referenceFields.TryGetValue(type, out FieldInfo[] fields))
@@ -443,7 +449,7 @@ namespace UnityEngine
                     {
                         Type ft = f.FieldType;
                         if (f.IsLiteral) continue;
-                        if (HoldsObject(ft) || (ft.IsArray && HoldsObject(ft.GetElementType())) || (IsList(ft) && HoldsObject(ft.GetGenericArguments()[0])))
+                        if (HoldsObject(ft) || (ft.IsArray && HoldsObject(ft.GetElementType())) || (IsList(ft) && (HoldsObject(ft.GetGenericArguments()[0]) || IsPlain(ft.GetGenericArguments()[0]))))
                             list.Add(f);
                     }
                 }
@@ -480,6 +486,12 @@ namespace UnityEngine
                         {
                             copied ??= (IList)Activator.CreateInstance(value.GetType(), value);
                             copied[i] = m;
+                        }
+                        else if (items[i] != null && items[i] is not Object)
+                        {
+                            copied ??= (IList)Activator.CreateInstance(value.GetType(), value);
+                            copied[i] = memberwiseClone.Invoke(items[i], null);
+                            Remap(copied[i], map);
                         }
                     }
                     if (copied != null) f.SetValue(copy, copied);
