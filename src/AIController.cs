@@ -73,14 +73,18 @@ public class AIController : MonoBehaviour
 			}
 			
 			delayCheck -= Time.deltaTime;
-			// Every 2 seconds the damage tallies are cleared, except in demo mode where they keep
-			// growing.
+			// Every 2 seconds the rival turns on whoever hurt it most since the last check and the
+			// damage tallies are cleared, except in demo mode where they keep growing.
 			if(delayCheck <= 0)
             {
 				delayCheck = 2;		
 				if(!info.isDemo)
 				{
-					GetMostDamageEnemy();
+					CharacterInformation attacker = GetMostDamageEnemy();
+					if (attacker != null)
+					{
+						targetEnemy = attacker;
+					}
 				}
           	}
 

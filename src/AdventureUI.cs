@@ -27,8 +27,9 @@ public class AdventureUI : GameUI {
         Show ();
 
 		if (PersistenData.GetAdventureStarCount(0) > -1000) {
-			AndroidJavaClass cls = new AndroidJavaClass ("com.crazy.craft.Ads");
-			cls.CallStatic ("showInterstitial", "interChooseLv");
+			using (AndroidJavaClass cls = new AndroidJavaClass ("com.crazy.craft.Ads")) {
+				cls.CallStatic ("showInterstitial", "interChooseLv");
+			}
 		}
 
     }

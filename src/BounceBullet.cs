@@ -20,33 +20,36 @@ public class BounceBullet : Bullet
 
     protected override void OnCollisionEnter(Collision collision)
     {
+        if (collision.gameObject.CompareTag("KillOnTouch"))
+        {
+            Destroy(gameObject);
+            return;
+        }
         bounceCount--;
+        // The last bounce destroys the bullet at the end of the frame, after a hit below lands.
         if (bounceCount <= 0)
             Destroy(gameObject);
-        else
+        if (collision.rigidbody)
         {
-            if (collision.rigidbody)
+            Rigidbody body = collision.rigidbody;
+
+            CharacterPart part = body.GetComponent<CharacterPart>();
+            BombCrate bCrate = body.GetComponent<BombCrate>();
+            if (part != null)
             {
-                Rigidbody body = collision.rigidbody;
+                int strengh = 15;
+                Vector3 knockBacker = strengh * transform.forward * 100;
 
-                CharacterPart part = body.GetComponent<CharacterPart>();
-                BombCrate bCrate = body.GetComponent<BombCrate>();
-                if (part != null)
-                {
-                    int strengh = 15;
-                    Vector3 knockBacker = strengh * transform.forward * 100;
-
-                    // call body take damge
-                    part.TakeDamage(damage, shooter, knockBacker);
-                    // destroy bullet
-                    Destroy(gameObject);
-                }
-                else if (bCrate != null)
-                {
-                    bCrate.Blow(shooter);
-                }
-
+                // call body take damge
+                part.TakeDamage(damage, shooter, knockBacker);
+                // destroy bullet
+                Destroy(gameObject);
             }
+            else if (bCrate != null)
+            {
+                bCrate.Blow(shooter);
+            }
+
         }
     }
 }

@@ -202,8 +202,10 @@ public class CharacterFighting : MonoBehaviour
 	{
         yield return new WaitForSeconds(delay);
 
-        // Going through the name and back resolves to layer 0.
-        SetWeaponLayer(LayerMask.NameToLayer(LayerMask.LayerToName(0)), w);
+        // Going through the name and back resolves to layer 0. A weapon picked up again in the
+        // meantime keeps its holder's layer.
+        if (w.owner == null)
+            SetWeaponLayer(LayerMask.NameToLayer(LayerMask.LayerToName(0)), w);
     }
 
     void SetWeaponLayer(LayerMask layer, Weapon w)

@@ -18,6 +18,7 @@ public class Controller : MonoBehaviour
 
 	Game game;
 	bool canControl;
+	bool stickUp;
 
 	public GameObject punchIcon;
 	public GameObject shootIcon;
@@ -65,15 +66,17 @@ public class Controller : MonoBehaviour
 		{
 			step.StopRunAnimation();
 		}
-		// A nearly full down push sits; sitting takes priority over jumping.
+		// A nearly full down push sits; sitting takes priority over jumping. An upward push jumps
+		// once, when it starts.
 		if (moveJoystick.Value.y < -0.9f)
 		{
 			movement.Sit();
 		}
-		else if (moveJoystick.Value.y > 0.5f)
+		else if (moveJoystick.Value.y > 0.5f && !stickUp)
 		{
 			Jump();
 		}
+		stickUp = moveJoystick.Value.y > 0.5f;
 
 		// Holding the attack button attacks every physics step.
 		if (holdAttack)

@@ -47,8 +47,9 @@ public class DailyMissionPrefab : MonoBehaviour
 		{
 			sprButton.GetComponent<BoxCollider>().enabled = false;
 			sprButton.color = Color.grey;
-			// Progress and target are rounded for display.
-			missionProgress.text = string.Format("{0}/{1}", Mathf.RoundToInt(mission.CurrentProgress), Mathf.RoundToInt(mission.Amount));
+			// Progress is rounded down and the target rounded for display, so an unfinished mission
+			// never shows its target reached.
+			missionProgress.text = string.Format("{0}/{1}", Mathf.FloorToInt(mission.CurrentProgress), Mathf.RoundToInt(mission.Amount));
 			missionProgress.color = Color.white;
 		}
 		sprMission.spriteName = "mission" + mission.IntType;

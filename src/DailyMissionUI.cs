@@ -20,8 +20,9 @@ public class DailyMissionUI : GameUI {
         tweener.PlayForward();
 
 		if (PersistenData.GetAdventureStarCount(0) > -1000) {
-			AndroidJavaClass cls = new AndroidJavaClass ("com.crazy.craft.Ads");
-			cls.CallStatic ("showInterstitial", "interDailyTask");
+			using (AndroidJavaClass cls = new AndroidJavaClass ("com.crazy.craft.Ads")) {
+				cls.CallStatic ("showInterstitial", "interDailyTask");
+			}
 		}
 
     }

@@ -16,7 +16,7 @@ public class DailyRewardUI : GameUI {
     /// </summary>
     void Start() {
         DateTime date = DateTime.Now;
-        var currentDate = new DateTime(date.Year, DateTime.Now.Month, DateTime.Now.Day);
+        var currentDate = new DateTime(date.Year, date.Month, date.Day);
 
         if (currentDate > PersistenData.DailyRewardDay) {
             Show(PersistenData.DailyRewardProgress + 1);

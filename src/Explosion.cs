@@ -47,7 +47,7 @@ public class Explosion : MonoBehaviour
             CharacterPart cp = col.gameObject.GetComponent<CharacterPart>();
             if (cp && damage > 0)
             {
-                float ratio = (radius - Vector3.Distance(transform.position, cp.transform.position)) / radius;
+                float ratio = Mathf.Clamp01((radius - Vector3.Distance(transform.position, cp.transform.position)) / radius);
                 float dam = damage * ratio;
 
                 cp.TakeDamage(dam, damager, Vector3.zero);
@@ -60,6 +60,6 @@ public class Explosion : MonoBehaviour
             }
         }
 
-        CameraShakeController.Instance.AddShake(Vector3.up * 4);
+        CameraShakeController.Instance.AddShake(Vector3.up * screenShakeForce);
     }
 }

@@ -107,7 +107,7 @@ public class Game : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.H))
+        if (inGameplay && Input.GetKeyDown(KeyCode.H))
         {
             players[1].GetComponent<CharacterHealth>().TakeDamage(1000, playerController.info, false);
             players[2].GetComponent<CharacterHealth>().TakeDamage(1000, playerController.info, false);
@@ -907,6 +907,11 @@ public class Game : MonoBehaviour
         // Waits in real time because timeScale is 0.5 here, so a scaled one-second wait would last
         // two real seconds.
         yield return new WaitForSecondsRealtime(1f);
+        // A pause in the meantime holds the next wave until ResumeGame.
+        while (Time.timeScale == 0)
+        {
+            yield return null;
+        }
         Time.timeScale = 1;
         // Restores the fixed step to 1/60 s together with timeScale; it must follow the timeScale
         // line because it reads the value just set.

@@ -145,11 +145,20 @@ public class ShopItemUI : GameUI
                     currentListing.Add(itemPref);
                 }
                 break;
+            case ShopItemType.SpecialBundle:
+                // No packs are listed and the tab has no button of its own to focus.
+                sprShowing = null;
+
+                clearGrid();
+                break;
         }
 
         // set focus on chosen shop button
-        sprShowing.width = 275;
-        sprShowing.transform.GetChild(0).GetComponent<UILabel>().color = new Color32(252, 98, 33, 255);
+        if (sprShowing != null)
+        {
+            sprShowing.width = 275;
+            sprShowing.transform.GetChild(0).GetComponent<UILabel>().color = new Color32(252, 98, 33, 255);
+        }
 
         if (currentListing.Count > 0)
             currentListing[0].ClickItem();
@@ -189,6 +198,7 @@ public class ShopItemUI : GameUI
         lbName.text = weapon.itemName;
         spriteIcon.spriteName = weapon.sprName;
         spriteIcon.MakePixelPerfect();
+        spriteIcon.transform.localScale = Vector3.one;
 
         sprDamage.fillAmount = weapon.damage / 100;
         sprROF.fillAmount = 1 - weapon.shootCooldown;
@@ -248,6 +258,7 @@ public class ShopItemUI : GameUI
         lbName.text = powerUpData.itemName;
         spriteIcon.spriteName = powerUpData.sprName;
         spriteIcon.MakePixelPerfect();
+        spriteIcon.transform.localScale = Vector3.one;
 
         lbAmount.text = powerUpData.Amount + "";
         lbDesc.text = powerUpData.desc;
@@ -291,14 +302,17 @@ public class ShopItemUI : GameUI
 
     public void BuyWithInapp()
     {
+        Weapon weapon = showingWeapon;
         UnityEvent doAfter = new UnityEvent();
         doAfter.AddListener(() =>
         {
-            if (showingWeapon == null)
+            if (weapon == null)
                 return;
 
-            //  unlock
-            UnlockProcess();
+            //  unlock the weapon bought, whatever shows by now
+            PersistenData.addNewPurchaseData(weapon.PrefKey);
+            if (showType == ShopItemType.Weapon)
+                ShowItemData(showingWeapon);
         });
 
         FindObjectOfType<GOIAP>().BuyProduct(showingWeapon.sku, doAfter);

@@ -139,8 +139,9 @@ public class Weapon : MonoBehaviour
                     MultipleShoot(multipleShotCount);
                     break;
                 case Weapon_Attack_Type.Burst:
-                    currentAmmo -= burstShotCount;
-                    BurstShoot(burstShotCount);
+                    int burst = Mathf.Min(burstShotCount, currentAmmo);
+                    currentAmmo -= burst;
+                    BurstShoot(burst);
                     break;
                 case Weapon_Attack_Type.Grenade:
                     currentAmmo--;
@@ -156,6 +157,7 @@ public class Weapon : MonoBehaviour
             }
 
             sinceShoot = 0;
+            canShoot = false;
 
             if (currentAmmo <= 0)
             {
@@ -182,7 +184,7 @@ public class Weapon : MonoBehaviour
         {
             Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation) as Bullet;
             bullet.SetBullet(damage, owner);
-            bullet.transform.Rotate(new Vector3((i - count / 2) * 10, 0, 0));
+            bullet.transform.Rotate(new Vector3((i - (count - 1) / 2f) * 10, 0, 0));
         }
 
         owner.mainRig.AddForce(-muzzleTransform.forward * recoilForce * 20, ForceMode.Impulse);

@@ -63,6 +63,10 @@ public class FightTests
         Assert.True(player.mainRig.position.z > z + 1);
         Play.Do("wait 0.5", "click ButtonJump", "wait 0.2");
         Assert.True(player.mainRig.position.y > 2);
+        Play.Do("wait 1.5", "stick 0 1", "wait 0.3");
+        Assert.True(player.mainRig.position.y > 2);
+        Assert.Equal(1, player.jumpTick);
+        Play.Do("stick 0 0");
         Play.Do("wait 1", "press ButtonAttack", "release ButtonAttack");
         Assert.Equal(0, player.GetComponent<CharacterFighting>().sincePunch, 1);
         Assert.True(Play.Until(() => System.Array.Exists(Play.Game.players, p => p != player && Armed(p)), 20));

@@ -61,6 +61,13 @@ public class PhysicsTests
         Assert.True(left != null);
         Assert.True(Play.Until(() => left == null, 18), "the next drop clears what nobody picked up");
         Assert.Equal(Play.Player, weapon.owner);
+
+        CharacterFighting fighting = Play.Player.GetComponent<CharacterFighting>();
+        fighting.DropWeapon();
+        Play.Do("wait 1");
+        fighting.PickupWeapon(weapon, false);
+        Play.Do("wait 2.5");
+        Assert.All(weapon.cols, c => Assert.Equal(Play.Player.mainRig.gameObject.layer, c.gameObject.layer));
     }
 
     [Fact]
@@ -74,6 +81,18 @@ public class PhysicsTests
         Assert.Equal(Play.Player, attacker);
         Assert.True(Health(target).currentHealth < 100);
         Assert.Contains("DamageDisplay/DamageLabel(Clone): 20", Play.Ui());
+    }
+
+    [Fact]
+    public void BounceBulletHitsOnItsLastBounce()
+    {
+        CalmFight();
+        Play.Game.SpawnWeapon(4, Play.Player, Vector3.zero, true);
+        Play.Do("wait 1", "click ButtonAttack");
+        // One bounce off the weapon lying at z 6, the last one on the rival at z 8.
+        Fields.Set(Play.Find<BounceBullet>(), "bounceCount", 2);
+        Play.Do("wait 0.5");
+        Assert.True(Health(Play.Game.players[2]).currentHealth < 100);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         readonly string className;
 
@@ -12,5 +12,10 @@ namespace UnityEngine
 
         public void CallStatic(string methodName, params object[] args) =>
             Console.Out.WriteLine("Android " + className + "." + methodName + "(" + string.Join(", ", (args ?? Array.Empty<object>()).Select(a => a?.ToString() ?? "null")) + ")");
+
+        // No Java handle is held here, so there is nothing to release.
+        public void Dispose()
+        {
+        }
     }
 }

@@ -14,6 +14,7 @@ namespace UnityEngine
         public static int Min(int a, int b) => a < b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static int RoundToInt(float f) => (int)MathF.Round(f, MidpointRounding.ToEven);
+        public static int FloorToInt(float f) => (int)MathF.Floor(f);
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
