@@ -20,18 +20,17 @@ public class AdventureItem : MonoBehaviour
 	public void SetItem(int id, int[] stars, int allTimeStar, int requiredStar, AdventureUI aui)
 	{
 		lbName.text = Game.instance.language.UsingPack["adventure" + id].Value;
-		int num = 0;
-		int[] array = stars;
-		foreach (int num2 in array)
+		int starCount = 0;
+		foreach (int star in stars)
 		{
-			if (num2 != -1)
+			if (star != -1)
 			{
-				num += num2;
+				starCount += star;
 			}
 		}
 		// Each level can earn at most 3 stars.
-		int num3 = stars.Length * 3;
-		lbStarCount.text = String.Format("{0}/{1}", num, num3);
+		int maxStars = stars.Length * 3;
+		lbStarCount.text = String.Format("{0}/{1}", starCount, maxStars);
 		lbRequire.text = String.Format(Game.instance.language.UsingPack["unlockreq"].Value, requiredStar);
 		lbRequire.gameObject.SetActive(allTimeStar < requiredStar);
 		// A level opens only when enough stars are held overall and its own entry is not -1. stars

@@ -12,7 +12,7 @@ public class DailyMissionPrefab : MonoBehaviour
 
 	public UISprite sprButton;
 
-	private int misionOrder;
+	private int missionOrder;
 
 	private DailyMissionController controller;
 
@@ -22,10 +22,10 @@ public class DailyMissionPrefab : MonoBehaviour
 	/// </summary>
 	public void SetItem(Mission mission, DailyMissionController controller)
 	{
-		misionOrder = mission.missionOrder;
+		missionOrder = mission.missionOrder;
 		this.controller = controller;
 		missionDesc.text = mission.Description;
-		missionReward.text = mission.Reward.ToString() + string.Empty;
+		missionReward.text = mission.Reward.ToString();
 		if (mission.CurrentProgress >= mission.Amount)
 		{
 			if (mission.Collected)
@@ -61,8 +61,7 @@ public class DailyMissionPrefab : MonoBehaviour
 	/// </summary>
 	private void CollectPrize()
 	{
-		bool flag = controller.CollectPrize(misionOrder);
-		if (flag)
+		if (controller.CollectPrize(missionOrder))
 		{
 			sprButton.GetComponent<BoxCollider>().enabled = false;
 			sprButton.color = Color.grey;

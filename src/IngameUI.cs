@@ -135,25 +135,25 @@ public class IngameUI : GameUI
 	{
 		if (game.playingMode == Game.GameplayMode.ADVENTURE)
 		{
-			panelAdventure.SetActive(value: true);
-			panelEndless.SetActive(value: false);
-			lbWinOrLoose.text = ((!game.isWinAdventureMode) ? game.language.UsingPack["youloose"].Value : game.language.UsingPack["youwin"].Value);
-			lbKillA.text = info.kills.ToString() + string.Empty;
+			panelAdventure.SetActive(true);
+			panelEndless.SetActive(false);
+			lbWinOrLoose.text = game.isWinAdventureMode ? game.language.UsingPack["youwin"].Value : game.language.UsingPack["youloose"].Value;
+			lbKillA.text = info.kills.ToString();
 			// Run length in seconds, used both for the time bonus and the analytics event.
-			float num = game.timeEndAdventure - game.timeStartAdventure;
-			lbTimeA.text = num.ToString("0.0") + "s";
+			float duration = game.timeEndAdventure - game.timeStartAdventure;
+			lbTimeA.text = duration.ToString("0.0") + "s";
 			if (game.isWinAdventureMode)
 			{
 				// 30 coins per kill plus a time bonus of up to 70: full at 15s or less, falling
 				// linearly to 0 at 30s. Example: 4 kills in 21s gives 120 + round(0.6 * 70) = 162.
 				currentCoinEarned = info.kills * 30;
-				if (num <= 15f)
+				if (duration <= 15f)
 				{
 					currentCoinEarned += 70;
 				}
 				else
 				{
-					float value = Mathf.Clamp(num - 15f, 0f, 15f);
+					float value = Mathf.Clamp(duration - 15f, 0f, 15f);
 					currentCoinEarned += Mathf.RoundToInt((1f - value / 15f) * 70f);
 				}
 			}
@@ -162,7 +162,7 @@ public class IngameUI : GameUI
 				// A lost adventure pays nothing, which also hides the x2 button below.
 				currentCoinEarned = 0;
 			}
-			lbCoinA.text = currentCoinEarned.ToString() + string.Empty;
+			lbCoinA.text = currentCoinEarned.ToString();
 			PersistenData.Coin += currentCoinEarned;
 			lbx2CoinA.text = "+" + currentCoinEarned;
 			x2CoinButtonA.SetActive(currentCoinEarned > 0);
@@ -171,21 +171,21 @@ public class IngameUI : GameUI
 				game.SetStarAndUnlockNext(info.kills);
 			}
 			buttonNextLevelA.SetActive(game.IsNextLevelUnlocked());
-			GameObject.FindObjectOfType<GOFA>().LogAdventureEvent(game.GetAdventureID(), num);
+			GameObject.FindObjectOfType<GOFA>().LogAdventureEvent(game.GetAdventureID(), duration);
 		}
 		else if (game.playingMode == Game.GameplayMode.ENDLESS)
 		{
-			panelAdventure.SetActive(value: false);
-			panelEndless.SetActive(value: true);
+			panelAdventure.SetActive(false);
+			panelEndless.SetActive(true);
 			// Score is 100 per kill, 10 per headshot and 500 per wave; coins are a fifth of it.
 			// Example: 10 kills, 5 headshots, 2 waves gives 2060 score and 412 coins.
-			int num2 = info.kills * 100 + info.headShots * 10 + info.waves * 500;
-			currentCoinEarned = Mathf.RoundToInt(num2 / 5f);
-			lbKill.text = info.kills.ToString() + string.Empty;
-			lbHeadShot.text = info.headShots.ToString() + string.Empty;
-			lbWaves.text = info.waves.ToString() + string.Empty;
-			lbTotalScore.text = num2.ToString() + string.Empty;
-			lbCoin.text = currentCoinEarned.ToString() + string.Empty;
+			int score = info.kills * 100 + info.headShots * 10 + info.waves * 500;
+			currentCoinEarned = Mathf.RoundToInt(score / 5f);
+			lbKill.text = info.kills.ToString();
+			lbHeadShot.text = info.headShots.ToString();
+			lbWaves.text = info.waves.ToString();
+			lbTotalScore.text = score.ToString();
+			lbCoin.text = currentCoinEarned.ToString();
 			PersistenData.Coin += currentCoinEarned;
 			lbx2Coin.text = "+" + currentCoinEarned;
 			x2CoinButton.SetActive(currentCoinEarned > 0);
@@ -193,11 +193,10 @@ public class IngameUI : GameUI
 			GameObject.FindObjectOfType<GOFA>().LogAdventureEvent(info.waves, duration);
 		}
 		// Restart the result animations from the start so they replay on every post-game showing.
-		UITweener[] array = tweenItems;
-		foreach (UITweener uITweener in array)
+		foreach (UITweener tweener in tweenItems)
 		{
-			uITweener.ResetToBeginning();
-			uITweener.PlayForward();
+			tweener.ResetToBeginning();
+			tweener.PlayForward();
 		}
 	}
 
@@ -217,8 +216,8 @@ public class IngameUI : GameUI
 		unityEvent.AddListener(delegate
 		{
 			PersistenData.Coin += currentCoinEarned;
-			x2CoinButton.SetActive(value: false);
-			x2CoinButtonA.SetActive(value: false);
+			x2CoinButton.SetActive(false);
+			x2CoinButtonA.SetActive(false);
 		});
 		GameObject.FindObjectOfType<GOAD>().ShowRewarded(unityEvent, null);
 	}
@@ -258,8 +257,7 @@ public class IngameUI : GameUI
 	public void ShowTime(string time, float duration = 0.5f)
 	{
 		lbTime.text = time;
-		TweenAlpha component = lbTime.GetComponent<TweenAlpha>();
-		component.duration = duration;
+		lbTime.GetComponent<TweenAlpha>().duration = duration;
 		lbTime.GetComponent<TweenScale>().ResetToBeginning();
 		lbTime.GetComponent<TweenScale>().PlayForward();
 		lbTime.GetComponent<TweenAlpha>().ResetToBeginning();
@@ -272,20 +270,20 @@ public class IngameUI : GameUI
 	/// </summary>
 	public void NextGuide()
 	{
-		int num = 0;
+		int next = 0;
 		for (int i = 0; i < guideObjects.Length; i++)
 		{
 			if (guideObjects[i].gameObject == center.centeredObject)
 			{
-				num = i + 1;
-				if (num >= guideObjects.Length)
+				next = i + 1;
+				if (next >= guideObjects.Length)
 				{
-					num = 0;
+					next = 0;
 				}
 				break;
 			}
 		}
-		center.CenterOn(guideObjects[num]);
+		center.CenterOn(guideObjects[next]);
 	}
 
 	/// <summary>
@@ -293,26 +291,26 @@ public class IngameUI : GameUI
 	/// </summary>
 	public void PrevGuide()
 	{
-		int num = 0;
+		int previous = 0;
 		for (int i = 0; i < guideObjects.Length; i++)
 		{
 			if (guideObjects[i].gameObject == center.centeredObject)
 			{
-				num = i - 1;
-				if (num < 0)
+				previous = i - 1;
+				if (previous < 0)
 				{
-					num = guideObjects.Length - 1;
+					previous = guideObjects.Length - 1;
 				}
 				break;
 			}
 		}
-		center.CenterOn(guideObjects[num]);
+		center.CenterOn(guideObjects[previous]);
 	}
 
 	public void ShowHowToPlay()
 	{
-		panelHowToPlay.SetActive(value: true);
-		panelSelectWeapon.SetActive(value: false);
+		panelHowToPlay.SetActive(true);
+		panelSelectWeapon.SetActive(false);
 		howtoplayTweener.ResetToBeginning();
 		howtoplayTweener.PlayForward();
 	}
@@ -322,7 +320,7 @@ public class IngameUI : GameUI
 	/// </summary>
 	public void ShowSelectWeapon()
 	{
-		panelHowToPlay.SetActive(value: false);
+		panelHowToPlay.SetActive(false);
 		bool flag = LoadOwnedWeaponList();
 		panelSelectWeapon.SetActive(flag);
 		if (!flag)
@@ -411,11 +409,9 @@ public class IngameUI : GameUI
 	public void UseWeapon(int weaponID)
 	{
 		PersistenData.UseWeapon(weaponID);
-		List<SelectWeaponPrefab>.Enumerator enumerator = currentListing.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (SelectWeaponPrefab item in currentListing)
 		{
-			SelectWeaponPrefab current = enumerator.Current;
-			current.ShowUsing();
+			item.ShowUsing();
 		}
 	}
 
@@ -427,30 +423,30 @@ public class IngameUI : GameUI
 	{
 		if (PersistenData.HealPowerUps == 0)
 		{
-			lbPowerUpCount[0].transform.parent.gameObject.SetActive(value: false);
+			lbPowerUpCount[0].transform.parent.gameObject.SetActive(false);
 		}
 		else
 		{
-			lbPowerUpCount[0].transform.parent.gameObject.SetActive(value: true);
-			lbPowerUpCount[0].text = PersistenData.HealPowerUps + string.Empty;
+			lbPowerUpCount[0].transform.parent.gameObject.SetActive(true);
+			lbPowerUpCount[0].text = PersistenData.HealPowerUps.ToString();
 		}
 		if (PersistenData.ImmoPowerUps == 0)
 		{
-			lbPowerUpCount[1].transform.parent.gameObject.SetActive(value: false);
+			lbPowerUpCount[1].transform.parent.gameObject.SetActive(false);
 		}
 		else
 		{
-			lbPowerUpCount[1].transform.parent.gameObject.SetActive(value: true);
-			lbPowerUpCount[1].text = PersistenData.ImmoPowerUps + string.Empty;
+			lbPowerUpCount[1].transform.parent.gameObject.SetActive(true);
+			lbPowerUpCount[1].text = PersistenData.ImmoPowerUps.ToString();
 		}
 		if (PersistenData.FreezePowerUps == 0)
 		{
-			lbPowerUpCount[2].transform.parent.gameObject.SetActive(value: false);
+			lbPowerUpCount[2].transform.parent.gameObject.SetActive(false);
 		}
 		else
 		{
-			lbPowerUpCount[2].transform.parent.gameObject.SetActive(value: true);
-			lbPowerUpCount[2].text = PersistenData.FreezePowerUps + string.Empty;
+			lbPowerUpCount[2].transform.parent.gameObject.SetActive(true);
+			lbPowerUpCount[2].text = PersistenData.FreezePowerUps.ToString();
 		}
 		gridPowerUps.Reposition();
 	}
@@ -477,7 +473,7 @@ public class IngameUI : GameUI
 			sprMusic.color = Color.grey;
 			lbMusic.text = Game.instance.language.UsingPack["off"].Value;
 		}
-		pausePanel.SetActive(value: true);
+		pausePanel.SetActive(true);
 		lbMusic.transform.parent.parent.FindChild("name").GetComponent<UILabel>().text = "声音";
 		lbSound.transform.parent.parent.FindChild("name").GetComponent<UILabel>().text = "音效";
 		if (PersistenData.GetAdventureStarCount(0) > -1000)
@@ -488,6 +484,6 @@ public class IngameUI : GameUI
 
 	public void HidePausePanel()
 	{
-		pausePanel.SetActive(value: false);
+		pausePanel.SetActive(false);
 	}
 }

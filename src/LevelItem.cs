@@ -39,7 +39,7 @@ public class LevelItem : MonoBehaviour
 		if (unlocked)
 		{
 			// Level ids start at 0, shown starting at 1.
-			lbName.text = (id + 1).ToString() + string.Empty;
+			lbName.text = (id + 1).ToString();
 			lbName.color = new Color32(139, 216, 65, byte.MaxValue);
 			star1.SetActive(starCount >= 1);
 			star2.SetActive(starCount >= 2);

@@ -41,14 +41,14 @@ public class MenuUI : GameUI
 
 	public void ShowConfirmExit()
 	{
-		confirmExit.SetActive(value: true);
+		confirmExit.SetActive(true);
 		exitTweener.ResetToBeginning();
 		exitTweener.PlayForward();
 	}
 
 	public void HideConfirmExit()
 	{
-		confirmExit.SetActive(value: false);
+		confirmExit.SetActive(false);
 	}
 
 	public void Exit()

@@ -100,14 +100,14 @@ public class OptionsUI : GameUI
 	/// </summary>
 	public void NextLanguageButton()
 	{
-		int num = PersistenData.Language + 1;
-		if (num >= allLanguages.Length)
+		int next = PersistenData.Language + 1;
+		if (next >= allLanguages.Length)
 		{
 			PersistenData.Language = 0;
 		}
 		else
 		{
-			PersistenData.Language = num;
+			PersistenData.Language = next;
 		}
 		checkShowLanguage();
 	}
@@ -117,14 +117,14 @@ public class OptionsUI : GameUI
 	/// </summary>
 	public void PrevLanguageButton()
 	{
-		int num = PersistenData.Language - 1;
-		if (num < 0)
+		int previous = PersistenData.Language - 1;
+		if (previous < 0)
 		{
 			PersistenData.Language = allLanguages.Length - 1;
 		}
 		else
 		{
-			PersistenData.Language = num;
+			PersistenData.Language = previous;
 		}
 		checkShowLanguage();
 	}

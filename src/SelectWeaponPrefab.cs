@@ -30,11 +30,11 @@ public class SelectWeaponPrefab : MonoBehaviour
 			// on x mirrors the icon.
 			if (sprIcon.height > 35)
 			{
-				float num = 35f / sprIcon.height;
-				num = Mathf.Clamp(num, 0f, 0.5f);
-				sprIcon.transform.localScale = new Vector3(-1f, 1f, 1f) * num;
+				float scale = 35f / sprIcon.height;
+				scale = Mathf.Clamp(scale, 0f, 0.5f);
+				sprIcon.transform.localScale = new Vector3(-1f, 1f, 1f) * scale;
 			}
-			lbLevel.transform.parent.gameObject.SetActive(value: true);
+			lbLevel.transform.parent.gameObject.SetActive(true);
 			lbLevel.text = "等级 " + (weaponData.Level + 1);
 		}
 		else
@@ -42,10 +42,10 @@ public class SelectWeaponPrefab : MonoBehaviour
 			connectWeaponID = -1;
 			lbName.text = "无武器";
 			sprIcon.spriteName = "no_weapon_sprite";
-			lbLevel.transform.parent.gameObject.SetActive(value: false);
+			lbLevel.transform.parent.gameObject.SetActive(false);
 		}
 		// Reset scale after parenting under the grid.
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 		ShowUsing();
 	}
 

@@ -30,12 +30,12 @@ public class ShopItemPrefab : MonoBehaviour
 		sprIcon.MakePixelPerfect();
 		if (sprIcon.height > 35)
 		{
-			float num = 35f / sprIcon.height;
-			num = Mathf.Clamp(num, 0f, 0.5f);
-			sprIcon.transform.localScale = new Vector3(-1f, 1f, 1f) * num;
+			float scale = 35f / sprIcon.height;
+			scale = Mathf.Clamp(scale, 0f, 0.5f);
+			sprIcon.transform.localScale = new Vector3(-1f, 1f, 1f) * scale;
 		}
 		UpdateShowItem();
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 		ShowUsing();
 	}
 
@@ -44,7 +44,7 @@ public class ShopItemPrefab : MonoBehaviour
 	/// </summary>
 	public void ShowUsing()
 	{
-		usingObject.SetActive(value: false);
+		usingObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -60,7 +60,7 @@ public class ShopItemPrefab : MonoBehaviour
 		sprIcon.MakePixelPerfect();
 		sprIcon.transform.localScale = Vector3.one * 0.5f;
 		UpdateShowItem();
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 		ShowUsing();
 	}
 
