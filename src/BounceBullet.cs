@@ -37,8 +37,8 @@ public class BounceBullet : Bullet
             BombCrate bCrate = body.GetComponent<BombCrate>();
             if (part != null)
             {
-                int strengh = 15;
-                Vector3 knockBacker = strengh * transform.forward * 100;
+                int strength = 15;
+                Vector3 knockBacker = strength * transform.forward * 100;
 
                 // call body take damge
                 part.TakeDamage(damage, shooter, knockBacker);

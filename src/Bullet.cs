@@ -50,7 +50,7 @@ public class Bullet : MonoBehaviour {
         {
             return;
         }
-        float strengh = 15;
+        float strength = 15;
 
         if (collision.rigidbody)
         {
@@ -60,7 +60,7 @@ public class Bullet : MonoBehaviour {
             BombCrate bCrate = body.GetComponent<BombCrate>();
             if (part != null)
             {
-                Vector3 knockBacker = strengh * moveDirection * 100;
+                Vector3 knockBacker = strength * moveDirection * 100;
 
                 // call body take damge
                 part.TakeDamage(damage, shooter, knockBacker);

@@ -96,10 +96,10 @@ public class CharacterFighting : MonoBehaviour
     {
         // The angle in degrees times the cross axis turns the weapon's right axis toward aimDir.
         // The torque fades to zero as the two line up.
-        float gapa = Vector3.Angle(rig.transform.right, aimDir);
+        float angle = Vector3.Angle(rig.transform.right, aimDir);
         Vector3 cross = Vector3.Cross(rig.transform.right, aimDir);
 
-        rig.AddTorque(cross * gapa * force * 1 * Time.deltaTime, ForceMode.VelocityChange);
+        rig.AddTorque(cross * angle * force * Time.deltaTime, ForceMode.VelocityChange);
     }
 
     public void PickupWeapon(Weapon weapon, bool forcePick)

@@ -61,25 +61,24 @@ public class CharacterPart : MonoBehaviour
             // so this always kills.
             health.TakeDamage(1000, null, false);
 
-            Vector3 cenPos = health.GetComponent<CharacterInformation>().mainRig.position;
-            Vector3 des = collision.contacts[0].point;
+            Vector3 contactPoint = collision.contacts[0].point;
             // The killer object's name picks the direction of the fallout burst. Any other name
             // plays no effect.
             if(collision.gameObject.name.Equals("Left"))
             {
-                health.GetComponent<CharacterParticles>().PlayFalloutEffect(des, new Vector3(180, 0, 0));
+                health.GetComponent<CharacterParticles>().PlayFalloutEffect(contactPoint, new Vector3(180, 0, 0));
             }
             else if (collision.gameObject.name.Equals("Right"))
             {
-                health.GetComponent<CharacterParticles>().PlayFalloutEffect(des, new Vector3(0, 0, 0));
+                health.GetComponent<CharacterParticles>().PlayFalloutEffect(contactPoint, new Vector3(0, 0, 0));
             }
             else if (collision.gameObject.name.Equals("Top"))
             {
-                health.GetComponent<CharacterParticles>().PlayFalloutEffect(des, new Vector3(90, 0, 0));
+                health.GetComponent<CharacterParticles>().PlayFalloutEffect(contactPoint, new Vector3(90, 0, 0));
             }
             else if (collision.gameObject.name.Equals("Bottom"))
             {
-                health.GetComponent<CharacterParticles>().PlayFalloutEffect(des, new Vector3(-90, 0, 0));
+                health.GetComponent<CharacterParticles>().PlayFalloutEffect(contactPoint, new Vector3(-90, 0, 0));
             }
 
             return;

@@ -25,9 +25,8 @@ public class CharacterRotation : MonoBehaviour
 
         // The target's local x is its sideways offset from the hip's facing. Torque about world up
         // against that offset turns the hip until the target is straight ahead.
-        Vector3 v = hip.transform.InverseTransformPoint(targetPosition);
-        float z = v.x;
+        float offset = hip.transform.InverseTransformPoint(targetPosition).x;
 
-        hip.AddTorque(Vector3.up * Time.deltaTime * rotationForce * (-(z)), ForceMode.VelocityChange);
+        hip.AddTorque(Vector3.up * Time.deltaTime * rotationForce * -offset, ForceMode.VelocityChange);
     }
 }

@@ -172,7 +172,7 @@ public class Weapon : MonoBehaviour
 
     void SingleShoot()
     {
-        Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation) as Bullet;
+        Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation);
         bullet.SetBullet(damage, owner);
         RecoilForce();
     }
@@ -182,7 +182,7 @@ public class Weapon : MonoBehaviour
         RecoilForce();
         for (int i = 0; i < count; i++)
         {
-            Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation) as Bullet;
+            Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation);
             bullet.SetBullet(damage, owner);
             bullet.transform.Rotate(new Vector3((i - (count - 1) / 2f) * 10, 0, 0));
         }
@@ -202,7 +202,7 @@ public class Weapon : MonoBehaviour
         {
             body.AddForce(-muzzleTransform.forward * 30, ForceMode.Impulse);
 
-            Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation) as Bullet;
+            Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation);
             bullet.SetBullet(damage, owner);
             yield return new WaitForSeconds(.05f);
         }
@@ -210,7 +210,7 @@ public class Weapon : MonoBehaviour
 
     void GrenadeShoot()
     {
-        Grenade g = Instantiate(grenadePrefab, muzzleTransform.position, muzzleTransform.rotation) as Grenade;
+        Grenade g = Instantiate(grenadePrefab, muzzleTransform.position, muzzleTransform.rotation);
         g.SetBullet(damage, owner);
         RecoilForce();
 
@@ -220,7 +220,7 @@ public class Weapon : MonoBehaviour
 
     void BounceShoot()
     {
-        Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation) as Bullet;
+        Bullet bullet = Instantiate(bulletPrefab, muzzleTransform.position, muzzleTransform.rotation);
         bullet.SetBullet(damage, owner);
         RecoilForce();
     }
