@@ -483,7 +483,7 @@ public class Game : MonoBehaviour
     private void SpawnPlayers()
     {
         // You always spawn first
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < players.Length; i++)
         {
             players[i] = GameObject.Instantiate<CharacterInformation>(playerPrefab, Vector3.zero, Quaternion.identity);
             CharacterHealth health = players[i].GetComponent<CharacterHealth>();
@@ -504,7 +504,7 @@ public class Game : MonoBehaviour
             else
             {
                
-                stickmanName = stickmanName = language.UsingPack["enemyhere"].Value + " " + (i + 1);
+                stickmanName = language.UsingPack["enemyhere"].Value + " " + (i + 1);
             }
             
             players[i].name = stickmanName;

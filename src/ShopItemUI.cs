@@ -215,7 +215,7 @@ public class ShopItemUI : GameUI
 
         if (spriteIcon.height > 70)
         {
-            float ratio = (float)70 / spriteIcon.height;
+            float ratio = 70f / spriteIcon.height;
             spriteIcon.transform.localScale = new Vector3(-1, 1, 1) * ratio;
         }
 
